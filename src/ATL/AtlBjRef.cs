@@ -1,0 +1,18 @@
+/*
+ * Declares an eight-byte native-layout reference whose release is forwarded, by address, to the
+ * module's native string release routine.
+ */
+namespace ATL
+{
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
+    [System.Runtime.CompilerServices.NativeCppClass]
+    internal struct AtlBjRef
+    {
+        private unsafe void* m_pData;
+
+        public static unsafe void ReleaseNative(AtlBjRef* reference)
+        {
+            Module1.ReleaseString(reference);
+        }
+    }
+}

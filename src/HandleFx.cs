@@ -1,0 +1,20 @@
+/// <summary>
+/// Holds a native nomenclature object proxy pointer and moves ownership in MoveFrom: the target
+/// takes the pointer and the source is nulled, unless the target is null.
+/// </summary>
+[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
+[System.Runtime.CompilerServices.NativeCppClass]
+internal struct HandleFx
+{
+    private unsafe TFPDMNomenclatureObjectProxy* m_pProxy;
+
+    public static unsafe void MoveFrom(HandleFx* target, HandleFx* source)
+    {
+        if (target != null)
+        {
+            TFPDMNomenclatureObjectProxy* proxy = source->m_pProxy;
+            source->m_pProxy = null;
+            target->m_pProxy = proxy;
+        }
+    }
+}
