@@ -695,7 +695,7 @@ internal unsafe partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool AreGuidsEqual(_GUID* guidOne, _GUID* guidOther) {
-        return IsEqualGUID(guidOne, guidOther) == 0;
+        return IsEqualGUID(guidOne, guidOther) != 0;
     }
 
     internal static unsafe void InitializeBve() {

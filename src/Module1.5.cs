@@ -837,7 +837,7 @@ internal partial class Module1
 
   internal static unsafe TFPDMCommonCADParameterType GetTransformationMapType(TransformationMapParameter* a)
   {
-    return TFPDMCommonCADParameterType.TFPDM_CAD_UNKNOWN;
+    return TFPDMCommonCADParameterType.Unknown;
   }
 
   internal static unsafe void SetTransformationMapParameter(TransformationMapParameter* a, double A_0, DoubleSource A_1)

@@ -1,0 +1,278 @@
+/*
+ * Stand-in for the C++ containers, variants and OLE objects under the module. A container slot holds
+ * the pointer to its block on the C heap (or zero); clearing, resetting or destroying it frees the
+ * block and zeroes the slot. Variant and value slots hold their value in their first bytes.
+ */
+using System;
+
+internal unsafe partial class Module1
+{
+    private static void FreeOwnedBlock(void* slot)
+    {
+        void* block = *(void**)slot;
+        if (block != null)
+        {
+            free(block);
+        }
+        *(long*)slot = 0L;
+    }
+
+    internal static void DestroyBuffer(ulong block)
+    {
+        free((void*)block);
+    }
+
+    internal static void DestroyBuffer(std.HandleVector* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void DestroyItemVector(std.ItemVector* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void DestroyCommandList(CommandList* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ClearSequenceBufferCore(SequenceBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ResetStorageBufferCore(StorageBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ResetStorageBaseCore(StorageBase* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ResetSxStorageCore(SxStorage* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ResetSyStorageCore(SyStorage* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ReleaseTuStorage(NativeTuBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ReleaseToStorage(NativeToBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ReleaseTrStorage(NativeTrBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ReleaseVyStorage(NativeVyBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ReleaseHiStorage(NativeHiBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ReleaseHoStorage(NativeHoBuffer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ReleaseXiStorage(NativeXiRef* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void eea(std.kc* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ejg(std.lg* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void eqm(std.me* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void erm(std.eu* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void eul(std.nv* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void fak(PcContainer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void fal(PbContainer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void ffx(JtContainer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void fga(QfContainer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void fiq(RdContainer* container)
+    {
+        FreeOwnedBlock(container);
+    }
+
+    internal static void emp(tfio.MemoryStream* stream, TFlex.Storage.DynamicBuffer* buffer)
+    {
+        *(long*)stream = *(long*)buffer;
+    }
+
+    /// <summary>Stores a copy of the string in the container's slot and gives that slot.</summary>
+    internal static AtlBjRef* epk(NativeDwRef* container, AtlBjRef* value)
+    {
+        SetString((AtlBjRef*)container, ReadAtlString(value));
+        return (AtlBjRef*)container;
+    }
+
+    /// <summary>Reads the int the stream points at; false for a stream with no data.</summary>
+    internal static bool etc(tfio.IReadStream* stream, int* flag)
+    {
+        int* data = *(int**)stream;
+        if (data == null)
+        {
+            return false;
+        }
+        *flag = *data;
+        return true;
+    }
+
+    internal static void eve(std.nt* target, std.nm tag, int* value)
+    {
+        *(int*)target = *value;
+    }
+
+    internal static void evf(std.ny* target, std.nn tag, bool* value)
+    {
+        *(bool*)target = *value;
+    }
+
+    internal static void evg(std.ny* target, std.no tag, double* value)
+    {
+        *(double*)target = *value;
+    }
+
+    internal static void evh(std.ny* target, std.np tag, AtlBjRef* value)
+    {
+        SetString((AtlBjRef*)target, ReadAtlString(value));
+    }
+
+    internal static void InitializeSequence(SequenceHandle* sequence, ComparerTag tag)
+    {
+        *(long*)sequence = 0L;
+    }
+
+    internal static void InitializeVariantBase(std.VariantBase* variant, std.VariantTag tag)
+    {
+        *(long*)variant = 0L;
+    }
+
+    internal static void ConstructIlFromAtlString(std.VariantStorage* target, std.AtlStringTag tag, AtlBjRef* value)
+    {
+        *(long*)target = 0L;
+        SetString((AtlBjRef*)target, ReadAtlString(value));
+    }
+
+    internal static void ConstructIlUShort(std.VariantStorage* target, std.UShortTag tag, ushort* value)
+    {
+        *(ushort*)target = *value;
+    }
+
+    internal static void ConstructIlUInt(std.VariantStorage* target, std.UIntTag tag, uint* value)
+    {
+        *(uint*)target = *value;
+    }
+
+    internal static void ConstructIlULong(std.VariantStorage* target, std.ULongTag tag, ulong* value)
+    {
+        *(ulong*)target = *value;
+    }
+
+    internal static void ConstructIlDouble(std.VariantStorage* target, std.DoubleTag tag, double* value)
+    {
+        *(double*)target = *value;
+    }
+
+    internal static void CopyPairBase(PairBase* target, PairBase* source)
+    {
+        *(long*)target = *(long*)source;
+    }
+
+    internal static void CopyAssemblyTreeChangedArgsCore(TFlex.EventHandling.AssemblyTreeChangedArgs* target, TFlex.EventHandling.AssemblyTreeChangedArgs* source)
+    {
+        *(long*)target = *(long*)source;
+    }
+
+    /// <summary>A visited variant that holds no value: std::bad_variant_access.</summary>
+    internal static void HandleEmptyValue()
+    {
+        throw new InvalidOperationException("bad variant access");
+    }
+
+    /// <summary>Stores a copy of the matrix, replacing the one the slot held.</summary>
+    internal static void SetTransformMatrix(NativeXkBase* target, TFM.SSE.Matrix4d* matrix)
+    {
+        FreeOwnedBlock(target);
+        TFM.SSE.Matrix4d* copy = (TFM.SSE.Matrix4d*)New((ulong)sizeof(TFM.SSE.Matrix4d));
+        *copy = *matrix;
+        *(TFM.SSE.Matrix4d**)target = copy;
+    }
+
+    /// <summary>Adds a reference to the container that a slot now holds.</summary>
+    internal static void ReleaseOleContainer(COLEContainer* container)
+    {
+        if (container != null)
+        {
+            container->m_dwRef = container->m_dwRef + 1;
+        }
+    }
+
+    /// <summary>Drops the slot's reference; the last one frees the container. Gives the count left.</summary>
+    internal static long GetOleContainerStatus(COLEContainer* container)
+    {
+        if (container == null)
+        {
+            return 0L;
+        }
+        long left = container->m_dwRef = container->m_dwRef - 1;
+        if (left <= 0L)
+        {
+            free(container);
+        }
+        return left;
+    }
+}
