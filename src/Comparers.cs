@@ -39,7 +39,7 @@ namespace Comparers
     internal sealed class FunctionalDoubleValueComparer : IEqualityComparer<object>
     {
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        private delegate int DoubleComparison(double x, double y);
+        internal delegate int DoubleComparison(double x, double y);
 
         private readonly DoubleComparison _comparison;
 
