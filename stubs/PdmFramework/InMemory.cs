@@ -137,7 +137,7 @@ namespace TFlex.PdmFramework.Nomenclature
 
         private static bool SameStructure(NomenclatureTreeNode first, NomenclatureTreeNode second)
         {
-            return Equals(first.Identifier, second.Identifier) && first.Children.Count == second.Children.Count
+            return (first.Identifier?.Equals(second.Identifier) ?? second.Identifier == null) && first.Children.Count == second.Children.Count
                 && first.Children.Zip(second.Children, SameStructure).All(same => same);
         }
     }
