@@ -72,7 +72,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Tries the owner-parented dialog first. On MethodAccessException it opens the dialog again
+    /// Tries the owner-parented dialog first. On MemberAccessException (a framework without the
+    /// owner overload raises MissingMethodException) it opens the dialog again
     /// through the ownerless overload, so the caller gets a selection either way. Any other
     /// exception propagates unchanged.
     /// </summary>
@@ -80,7 +81,7 @@ internal unsafe partial class Module1
         try {
             IMaterial num = SelectMaterialWithOwner(materials, dialogOwner);
             return num;
-        } catch (MethodAccessException) {
+        } catch (MemberAccessException) {
             return materials.SelectMaterial();
         }
     }
@@ -91,13 +92,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Follows the same fallback as SelectMaterialSafe and also catches only MethodAccessException.
+    /// Follows the same fallback as SelectMaterialSafe and also catches MemberAccessException.
     /// </summary>
     internal static unsafe IMaterialMark SelectMaterialMarkSafe(IMaterials materials, WindowHandle* dialogOwner) {
         try {
             IMaterialMark num = SelectMaterialMarkWithOwner(materials, dialogOwner);
             return num;
-        } catch (MethodAccessException) {
+        } catch (MemberAccessException) {
             return materials.SelectMaterialMark();
         }
     }
@@ -109,8 +110,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Catches MemberAccessException, the base of MethodAccessException and FieldAccessException,
-    /// so it falls back in more cases than the material and mark wrappers do. materialData stays a
+    /// Catches MemberAccessException, the base of MethodAccessException and MissingMethodException,
+    /// as the material and mark wrappers do. materialData stays a
     /// ref parameter on both paths, so the chosen data reaches the caller whichever overload ran.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]

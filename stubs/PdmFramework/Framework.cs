@@ -99,7 +99,7 @@ namespace TFlex.PdmFramework.Nomenclature
     public class PDMParameterValue
     {
         public object Value { get; set; }
-        public IEqualityComparer<object> ValueComparer { get; set; }
+        public virtual IEqualityComparer<object> ValueComparer { get; set; }
 
         public override bool Equals(object obj)
         {
