@@ -47,6 +47,14 @@ public unsafe class NativeGlueTests
         Module1.FreeGcHandle(&dictionary);
         Assert.Equal(0L, *(long*)&dictionary);
 
+        DocumentsReferenceHandle documents, documentsCopy;
+        *(long*)&documents = GCHandle.ToIntPtr(GCHandle.Alloc(source)).ToInt64();
+        Module1.CopyDocumentsReferenceHandle(&documentsCopy, &documents);
+        DocumentsReferenceHandle.Destroy(&documents);
+        Assert.Equal(0L, *(long*)&documents);
+        Assert.Same(source, GCHandle.FromIntPtr(new IntPtr(*(long*)&documentsCopy)).Target);
+        DocumentsReferenceHandle.Destroy(&documentsCopy);
+
         NativeResourceRef resource;
         *(long*)&resource = GCHandle.ToIntPtr(GCHandle.Alloc(source)).ToInt64();
         NativeResourceRef.Release(&resource);
@@ -69,10 +77,20 @@ public unsafe class NativeGlueTests
         HandleFp.Release(&second);
         HandleFp.Release(&moved);
 
-        PdmRecord49 record = default, other;
+        PdmRecord49 record, other, empty = default;
+        *(TFPDMProxy**)&record = proxy = NewProxy();
         Module1.CopyNativeReference(&other, &record);
+        Assert.Equal(1L, proxy->m_extraReferences);
+        Module1.ReleaseNativeBuffer(&record);
         Module1.ReleaseNativeBuffer(&other);
+        Module1.CopyNativeReference(&other, &empty);
         Assert.Equal(0L, *(long*)&other);
+        Module1.ReleaseNativeBuffer(&other);
+
+        HandleFx fx;
+        *(long*)&fx = 8L;
+        HandleFx.MoveFrom(null, &fx);
+        Assert.Equal(8L, *(long*)&fx);
 
         StorageRef storage, copy;
         *(TFPDMProxy**)&storage = proxy = NewProxy();
