@@ -118,13 +118,13 @@ internal unsafe partial class Module1
     /// <summary>The module's last reference is gone: its static state goes with it.</summary>
     internal static void OnLastReferenceReleased()
     {
-        TFLog(TFLogSeverity.Trace, "Last module reference released");
         DestroyStaticState();
     }
 
     /// <summary>Returns the state to the initial one and forgets the registered message id.</summary>
     internal static void DestroyStaticState()
     {
+        TFLog(TFLogSeverity.Trace, "Destroying the module's static state");
         currentState = initialState;
         registeredMessageId = 0u;
     }
