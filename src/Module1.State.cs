@@ -86,21 +86,12 @@ internal unsafe partial class Module1
     /// <summary>Copies a storage reference into a slot, which becomes one more owner of it.</summary>
     internal static void CopyStorageRef(StorageRef* target, StorageRef* source)
     {
-        long pointer = *(long*)source;
-        *(long*)target = pointer;
-        if (pointer != 0L)
-        {
-            ReleaseProxy((TFPDMProxy*)pointer);
-        }
+        CopyRetained((HandleFp*)target, (HandleFp*)source);
     }
 
     internal static void ReleaseStorageRef(StorageRef* storageRef)
     {
-        long pointer = *(long*)storageRef;
-        if (pointer != 0L)
-        {
-            DestroyProxy((TFPDMProxy*)pointer);
-        }
+        ReleaseNativeHandle((HandleFp*)storageRef);
         *(long*)storageRef = 0L;
     }
 

@@ -2,6 +2,7 @@
  * Loading of the file reader: reads the CAD document once, from the document pointer or from the
  * path, into the name, the 3D flag, the linked files as absolute paths and the assembly tree.
  */
+using System.Collections.Generic;
 using System.IO;
 using TFlex.PdmFramework.Nomenclature;
 using TFlex.PdmFramework.Repository;
@@ -61,7 +62,7 @@ internal partial class TFPDMFileReader
         }
     }
 
-    private void AddItems(System.Collections.Generic.List<CadDocument.AssemblyItem> items, NomenclatureTreeNode parent, string folder)
+    private void AddItems(List<CadDocument.AssemblyItem> items, NomenclatureTreeNode parent, string folder)
     {
         foreach (CadDocument.AssemblyItem item in items)
         {

@@ -342,7 +342,13 @@ internal static unsafe class Program
             Console.WriteLine("CAD parameter type: " + Module1.GetCommonCadParameterType(args.ElementAtOrDefault(0)));
             return 0;
         }
-        ulong kind = (ulong)new List<string> { "empty", "none", "double", "functional" }.IndexOf(args[0]);
+        int kindIndex = new List<string> { "empty", "none", "double", "functional" }.IndexOf(args[0]);
+        if (kindIndex < 0)
+        {
+            Console.WriteLine(Usage);
+            return 2;
+        }
+        ulong kind = (ulong)kindIndex;
         double value = double.Parse(args[1], CultureInfo.InvariantCulture);
         var first = new PDMParameterValue { Value = double.Parse(args[2], CultureInfo.InvariantCulture) };
         var second = new PDMParameterValue { Value = double.Parse(args[3], CultureInfo.InvariantCulture) };
