@@ -528,12 +528,12 @@ internal partial class Module1
   [SpecialName]
   internal static unsafe PdmRecord49* CopyNativeReference(PdmRecord49* a, PdmRecord49* other)
   {
-    // The destination gets the same pointer as the source, and ReleaseProxy is then called on that
-    // pointer. A zero pointer is copied through without any call.
+    // The destination gets the same pointer as the source, and AddProxyReference is then called on
+    // that pointer. A zero pointer is copied through without any call.
     long num = *(long*) other;
     *(long*) a = num;
     if (num != 0L)
-      ReleaseProxy((TFPDMProxy*) num);
+      AddProxyReference((TFPDMProxy*) num);
     return a;
   }
 

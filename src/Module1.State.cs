@@ -78,7 +78,7 @@ internal unsafe partial class Module1
     /// Adds an owner to a native proxy whose pointer was just copied into a second slot, so that
     /// DestroyProxy on each slot later frees the proxy exactly once, at the last of them.
     /// </summary>
-    internal static void ReleaseProxy(TFPDMProxy* proxy)
+    internal static void AddProxyReference(TFPDMProxy* proxy)
     {
         proxy->m_extraReferences = proxy->m_extraReferences + 1;
     }

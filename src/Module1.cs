@@ -318,8 +318,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Both slots end up holding the same proxy pointer, and a null source is copied without any
-    /// proxy call.
+    /// Both slots end up holding the same proxy pointer, which gains one reference; a null source is
+    /// copied without any proxy call.
     /// </summary>
     internal static HandleFp* CopyRetained(HandleFp* handleSlot, HandleFp* other)
     {
@@ -327,7 +327,7 @@ internal unsafe partial class Module1
         *(long*)handleSlot = pointer;
         if (pointer != 0L)
         {
-            ReleaseProxy((TFPDMProxy*)pointer);
+            AddProxyReference((TFPDMProxy*)pointer);
         }
         return handleSlot;
     }
@@ -352,7 +352,7 @@ internal unsafe partial class Module1
 
     internal static bool IsNullHandle(FeatureTree* featureTree)
     {
-        return *(long*)featureTree != 0L;
+        return *(long*)featureTree == 0L;
     }
 
     internal static void ReleaseNativeHandle(FileWatcher* fileWatcher)

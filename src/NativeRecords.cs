@@ -570,7 +570,7 @@ internal struct WorkKey { }
 
 /// <summary>
 /// A native proxy object: its first eight bytes count the owners beyond the first (see
-/// Module1.DestroyProxy and Module1.ReleaseProxy).
+/// Module1.DestroyProxy and Module1.AddProxyReference).
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]

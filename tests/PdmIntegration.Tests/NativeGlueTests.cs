@@ -87,6 +87,12 @@ public unsafe class NativeGlueTests
         Assert.Equal(0L, *(long*)&other);
         Module1.ReleaseNativeBuffer(&other);
 
+        FeatureTree tree = default;
+        Assert.True(Module1.IsNullHandle(&tree));
+        *(TFPDMProxy**)&tree = NewProxy();
+        Assert.False(Module1.IsNullHandle(&tree));
+        Module1.ReleaseNativeHandle(&tree);
+
         HandleFx fx;
         *(long*)&fx = 8L;
         HandleFx.MoveFrom(null, &fx);
