@@ -409,13 +409,13 @@ internal partial class Module1
 	/// Returns null both for a null delegate and for one whose target is not a
 	/// TFExplorerCommandDelegateHandler, because 'as' never throws.
 	/// </summary>
-	internal static aa.TFExplorerCommandDelegateHandler AsTFExplorerCommandHandler(System.Delegate handler)
+	internal static ExplorerCommands.TFExplorerCommandDelegateHandler AsTFExplorerCommandHandler(System.Delegate handler)
 	{
 		if (handler == null)
 		{
 			return null;
 		}
-		return handler.Target as aa.TFExplorerCommandDelegateHandler;
+		return handler.Target as ExplorerCommands.TFExplorerCommandDelegateHandler;
 	}
 
 	[System.Security.SecuritySafeCritical]

@@ -61,9 +61,9 @@ internal unsafe partial class Module1
         currentState = defaultState;
     }
 
-    internal static TFPdmApi* GetPdmApi(v.TFPdmApiManager* manager)
+    internal static TFPdmApi* GetPdmApi(PdmConnection.TFPdmApiManager* manager)
     {
-        return v.TFPDMAPIContainer.Instance.API;
+        return PdmConnection.TFPDMAPIContainer.Instance.API;
     }
 
     internal static void ReleaseNativeHandle(PdmRecord16* record)

@@ -579,7 +579,7 @@ internal struct TFPDMProxy
     internal long m_extraReferences;
 }
 
-namespace v
+namespace PdmConnection
 {
     /// <summary>
     /// Native-side name of the PDM API container; the managed TFPDMAPIContainer holds its API.

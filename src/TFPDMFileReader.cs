@@ -8,7 +8,6 @@
 using TFlex.PdmFramework;
 using TFlex.PdmFramework.Nomenclature;
 using TFlex.PdmFramework.Repository;
-using v;
 
 internal partial class TFPDMFileReader : IFileReader, IFileLinkCollection, IFileType, IFileDescription, INomenclatureDataRepository
 {
@@ -120,7 +119,7 @@ internal partial class TFPDMFileReader : IFileReader, IFileLinkCollection, IFile
     {
         // Example: a plain AbsolutePath gives false; an AbsolutePathEx passes on its own
         // CheckLinkedFileExistence flag.
-        return CreateFileReader(path.Path, path is ae.AbsolutePathEx absolutePathEx && absolutePathEx.CheckLinkedFileExistence);
+        return CreateFileReader(path.Path, path is FileReading.AbsolutePathEx absolutePathEx && absolutePathEx.CheckLinkedFileExistence);
     }
 
     public bool LoadLibraryW

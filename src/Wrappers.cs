@@ -36,7 +36,7 @@ internal sealed partial class TFAsyncCallbackHandler
     }
 }
 
-namespace aa
+namespace ExplorerCommands
 {
     internal sealed partial class TFExplorerCommandDelegateHandler
     {

@@ -103,10 +103,10 @@ internal static unsafe class Program
     private static int Connect(List<string> args)
     {
         string eventName = Option(args, "--event") ?? "Connected";
-        using (var watcher = new v.LoginGatewayEventHandler(eventName))
+        using (var watcher = new PdmConnection.LoginGatewayEventHandler(eventName))
         {
             bool oldConnectionMethod = false;
-            IServiceSet services = Module1.ConnectWithFallback(v.TFPDMAPIContainer.Instance.API, args.ElementAtOrDefault(0), args.ElementAtOrDefault(1), ref oldConnectionMethod);
+            IServiceSet services = Module1.ConnectWithFallback(PdmConnection.TFPDMAPIContainer.Instance.API, args.ElementAtOrDefault(0), args.ElementAtOrDefault(1), ref oldConnectionMethod);
             Console.WriteLine("service set: " + (services != null ? "yes" : "no"));
             Console.WriteLine("old connection method: " + (oldConnectionMethod ? "yes" : "no"));
             Console.WriteLine("login event " + eventName + " fired: " + (watcher.Triggered ? "yes" : "no"));
@@ -173,7 +173,7 @@ internal static unsafe class Program
     private static int Read(List<string> args)
     {
         bool checkLinks = Flag(args, "--check-links");
-        IFileReader reader = TFPDMFileReader.FileReaderFactory(new ae.AbsolutePathEx(Path.GetFullPath(args[0]), checkLinks));
+        IFileReader reader = TFPDMFileReader.FileReaderFactory(new FileReading.AbsolutePathEx(Path.GetFullPath(args[0]), checkLinks));
         var description = (IFileDescription)reader;
         Console.WriteLine("title: " + description.Title);
         Console.WriteLine("file name: " + description.FileName);
@@ -459,7 +459,7 @@ internal static unsafe class Program
     private static int Services(List<string> args)
     {
         bool oldConnectionMethod = false;
-        IServiceSet services = Module1.ConnectWithFallback(v.TFPDMAPIContainer.Instance.API, "CadHost", null, ref oldConnectionMethod);
+        IServiceSet services = Module1.ConnectWithFallback(PdmConnection.TFPDMAPIContainer.Instance.API, "CadHost", null, ref oldConnectionMethod);
         if (!(services is ServiceSet serviceSet))
         {
             Console.WriteLine("not connected to PDM");

@@ -28,7 +28,7 @@ public class ReaderTests
 
     private static IFileReader Read(string path, bool checkLinks)
     {
-        return TFPDMFileReader.FileReaderFactory(checkLinks ? new ae.AbsolutePathEx(path, true) : new AbsolutePath(path));
+        return TFPDMFileReader.FileReaderFactory(checkLinks ? new FileReading.AbsolutePathEx(path, true) : new AbsolutePath(path));
     }
 
     [Fact]

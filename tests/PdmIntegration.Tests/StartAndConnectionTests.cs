@@ -11,7 +11,7 @@ public unsafe class StartAndConnectionTests
         Environment.SetEnvironmentVariable(LoginGateway.PreviewFileVariable, preview);
         try
         {
-            return Module1.ConnectWithFallback(v.TFPDMAPIContainer.Instance.API, "licence", "server=pdm", ref oldConnectionMethod);
+            return Module1.ConnectWithFallback(PdmConnection.TFPDMAPIContainer.Instance.API, "licence", "server=pdm", ref oldConnectionMethod);
         }
         finally
         {
@@ -48,8 +48,8 @@ public unsafe class StartAndConnectionTests
     public void WatcherSeesTheLoginEventByName()
     {
         bool oldConnectionMethod = false;
-        using (var watcher = new v.LoginGatewayEventHandler("Connected"))
-        using (var unknown = new v.LoginGatewayEventHandler("NoSuchEvent"))
+        using (var watcher = new PdmConnection.LoginGatewayEventHandler("Connected"))
+        using (var unknown = new PdmConnection.LoginGatewayEventHandler("NoSuchEvent"))
         {
             Connect(null, ref oldConnectionMethod);
             Assert.False(watcher.Triggered);
@@ -57,7 +57,7 @@ public unsafe class StartAndConnectionTests
             Assert.True(watcher.Triggered);
             Assert.False(unknown.Triggered);
         }
-        var detached = new v.LoginGatewayEventHandler("Connected");
+        var detached = new PdmConnection.LoginGatewayEventHandler("Connected");
         detached.Detach();
         detached.Detach();
         Connect("/tmp/previewed.grb", ref oldConnectionMethod);

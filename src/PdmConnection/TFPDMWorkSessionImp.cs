@@ -5,7 +5,7 @@
  * If the event is not found or subscribing throws, the watcher stays unattached and Triggered
  * stays false.
  */
-namespace v
+namespace PdmConnection
 {
     internal sealed class TFPDMAPIContainer : System.MarshalByRefObject
     {

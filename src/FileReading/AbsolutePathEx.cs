@@ -1,4 +1,4 @@
-namespace ae
+namespace FileReading
 {
     /// <summary>
     /// An absolute path that also tells the file reader whether to keep only linked files that exist.

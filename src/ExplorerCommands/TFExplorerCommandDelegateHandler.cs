@@ -2,7 +2,7 @@
  * Disposable wrapper over a native handler pointer and a control pointer. The disposing and
  * non-disposing paths both call ReleaseHandler in the same way.
  */
-namespace aa
+namespace ExplorerCommands
 {
     internal sealed partial class TFExplorerCommandDelegateHandler : System.IDisposable
     {
