@@ -442,14 +442,14 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Does nothing when the document pointer is null or fch returns no tree. Otherwise it links
-    /// the new tree to the previously saved assembly tree by adding that tree's identifier as an
-    /// additional one. The identifier is skipped when already linked, so repeated saves do not pile
-    /// up duplicates.
+    /// Does nothing when the document pointer is null or GetConvertedAssemblyTree returns no tree.
+    /// Otherwise it links the new tree to the previously saved assembly tree by adding that tree's
+    /// identifier as an additional one. The identifier is skipped when already linked, so repeated
+    /// saves do not pile up duplicates.
     /// </summary>
     internal static unsafe void SaveTreeIntoParameters(NomenclatureSaveParameters parameters, CTfw32Doc* pDocument) {
         if (pDocument != null) {
-            NomenclatureTreeNode nomenclatureTreeNode = fch(pDocument);
+            NomenclatureTreeNode nomenclatureTreeNode = GetConvertedAssemblyTree(pDocument);
             if (nomenclatureTreeNode != null) {
                 ICADObjectIdentifier iCADObjectIdentifier;
                 INomenclatureDataRepository savedTreeRepository = parameters.SavedTreeRepository;
@@ -526,7 +526,7 @@ internal unsafe partial class Module1
     }
 
     internal static unsafe PDMApplicationRelationProfile FindProfileByName(TFPDMNomenclature* a, AtlBjRef* profileName) {
-        IReadOnlyList<PDMApplicationRelationProfile> a1 = fdc(a);
+        IReadOnlyList<PDMApplicationRelationProfile> a1 = GetNomenclatureProfiles(a);
         return FindTfProfile(a1, profileName);
     }
 

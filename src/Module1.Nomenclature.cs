@@ -15,7 +15,7 @@ internal unsafe partial class Module1
     private static SharedPathName workingCopyFileName;
 
     /// <summary>A tree node for one assembly item, under parent when one is given.</summary>
-    internal static NomenclatureTreeNode enk(NomenclatureDataStruct* source, NomenclatureTreeNode parent, bool isVersion17)
+    internal static NomenclatureTreeNode BuildNomenclatureTreeNode(NomenclatureDataStruct* source, NomenclatureTreeNode parent, bool isVersion17)
     {
         Guid guid = source->m_guid.m_value;
         var node = new NomenclatureTreeNode(new CADObjectIdentifier(guid));
@@ -27,7 +27,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The document's assembly tree with its identifiers converted into GUID paths.</summary>
-    internal static NomenclatureTreeNode fch(CTfw32Doc* pDocument)
+    internal static NomenclatureTreeNode GetConvertedAssemblyTree(CTfw32Doc* pDocument)
     {
         NomenclatureTreeNode tree = TFPDMFileReader.CreateFileReader(pDocument, false).AssemblyTree;
         return CloneNomenclatureNode(tree, null, null);
@@ -47,7 +47,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The profiles of the nomenclature reference whose GCHandle the nomenclature holds.</summary>
-    internal static IReadOnlyList<PDMApplicationRelationProfile> fdc(TFPDMNomenclature* nomenclature)
+    internal static IReadOnlyList<PDMApplicationRelationProfile> GetNomenclatureProfiles(TFPDMNomenclature* nomenclature)
     {
         return GetApplicationsProfiles(GetNomenclatureReference((ReferenceHandle2*)nomenclature), true);
     }

@@ -14,7 +14,7 @@ internal unsafe partial class Module1
     internal static long initialState;
     internal static uint referenceCount;
     internal static uint registeredMessageId;
-    internal static string messageName = "PdmIntegration.AjxMessage";
+    internal static string messageName = "PdmIntegration.ModuleMessage";
     internal static int afy = 1;
     internal static int ayi;
     internal static int bcn;
@@ -57,9 +57,9 @@ internal unsafe partial class Module1
         SyncAyiWithAfy();
         SyncBcnWithAfy();
         SyncBgyWithAfy();
-        CopyAfyToAfw();
-        CopyAfyToAka();
-        RegisterAjxMessage();
+        CopyDefaultToCurrentState();
+        CopyDefaultToInitialState();
+        RegisterModuleMessage();
         RegisterExitHandler();
     }
 
@@ -120,12 +120,12 @@ internal unsafe partial class Module1
         registeredMessageId = 0u;
     }
 
-    internal static void efm(TFPDMDBColumn* column, PdmRecord12* record)
+    internal static void CopyDbColumn(TFPDMDBColumn* column, PdmRecord12* record)
     {
         *(long*)column = *(long*)record;
     }
 
-    internal static void efv(TFPDMDValue* value, PdmRecord14* record)
+    internal static void CopyDbValue(TFPDMDValue* value, PdmRecord14* record)
     {
         *(long*)value = *(long*)record;
     }

@@ -162,12 +162,12 @@ internal partial class Module1
 
 	internal unsafe static void AssignDbColumn(TFPDMDBColumn* column, PdmRecord12* record)
 	{
-		efm(column, record);
+		CopyDbColumn(column, record);
 	}
 
 	internal unsafe static void AssignDbValue(TFPDMDValue* value, PdmRecord14* record)
 	{
-		efv(value, record);
+		CopyDbValue(value, record);
 	}
 
 	/// <summary>
@@ -498,12 +498,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Passes the version check result to enk so the tree node is built in the form that assembly
-	/// version expects.
+	/// Passes the version check result to BuildNomenclatureTreeNode so the tree node is built in the
+	/// form that assembly version expects.
 	/// </summary>
 	internal unsafe static TFlex.PdmFramework.Nomenclature.NomenclatureTreeNode CreateNomenclatureTreeNode(NomenclatureDataStruct* source, TFlex.PdmFramework.Nomenclature.NomenclatureTreeNode parent)
 	{
-		return enk(source, parent, IsAssemblyVersionAtLeast17());
+		return BuildNomenclatureTreeNode(source, parent, IsAssemblyVersionAtLeast17());
 	}
 
 	/// <summary>

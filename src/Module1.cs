@@ -56,7 +56,7 @@ internal unsafe partial class Module1
     /// Copies the default state over the current state. This overwrites the whole value, so any
     /// changes made to currentState are lost.
     /// </summary>
-    internal static void CopyAfyToAfw()
+    internal static void CopyDefaultToCurrentState()
     {
         currentState = defaultState;
     }
@@ -263,7 +263,7 @@ internal unsafe partial class Module1
         return (_GUID*)identifier;
     }
 
-    internal static void CopyAfyToAka()
+    internal static void CopyDefaultToInitialState()
     {
         initialState = defaultState;
     }
@@ -282,14 +282,14 @@ internal unsafe partial class Module1
         return string.Empty;
     }
 
-    internal static void RegisterAjxMessage()
+    internal static void RegisterModuleMessage()
     {
         // The message id is shared by all windows registering the same name and is stored for
         // later message matching.
         registeredMessageId = RegisterWindowMessageW(messageName);
     }
 
-    internal static void IncrementAjo()
+    internal static void AddModuleReference()
     {
         referenceCount = referenceCount + 1u;
     }
@@ -299,7 +299,7 @@ internal unsafe partial class Module1
     /// unsigned count to its maximum value instead of going negative, so increments and decrements
     /// must stay paired.
     /// </summary>
-    internal static void DecrementAjo()
+    internal static void ReleaseModuleReference()
     {
         referenceCount = referenceCount - 1u;
         if (referenceCount == 0u)

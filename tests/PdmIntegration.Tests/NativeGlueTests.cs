@@ -206,7 +206,7 @@ public unsafe class NativeGlueTests
     [Fact]
     public void WindowGlue()
     {
-        Module1.RegisterAjxMessage();
+        Module1.RegisterModuleMessage();
         Assert.Equal(Module1.RegisterWindowMessageW(Module1.messageName), Module1.registeredMessageId);
         Assert.NotEqual(Module1.registeredMessageId, Module1.RegisterWindowMessageW("another message"));
 
@@ -224,7 +224,7 @@ public unsafe class NativeGlueTests
     [Fact]
     public void MethodPointerFromToken()
     {
-        System.Reflection.MethodInfo method = typeof(Module1).GetMethod("IncrementAjo", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        System.Reflection.MethodInfo method = typeof(Module1).GetMethod("AddModuleReference", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
         delegate*<void*> pointer = Module1.GetMethodPointer((delegate*<void*>)(nint)method.MetadataToken);
         Assert.Equal(method.MethodHandle.GetFunctionPointer(), (IntPtr)pointer);
     }
@@ -234,8 +234,8 @@ public unsafe class NativeGlueTests
     {
         long saved = Module1.defaultState;
         Module1.defaultState = 5L;
-        Module1.CopyAfyToAfw();
-        Module1.CopyAfyToAka();
+        Module1.CopyDefaultToCurrentState();
+        Module1.CopyDefaultToInitialState();
         Assert.Equal(5L, Module1.currentState);
         Assert.Equal(5L, Module1.initialState);
         Module1.defaultState = saved;
@@ -247,16 +247,16 @@ public unsafe class NativeGlueTests
         Assert.Equal(9, Module1.bve);
         Module1.afy = 1;
 
-        Module1.RegisterAjxMessage();
-        Module1.IncrementAjo();
-        Module1.IncrementAjo();
-        Module1.DecrementAjo();
+        Module1.RegisterModuleMessage();
+        Module1.AddModuleReference();
+        Module1.AddModuleReference();
+        Module1.ReleaseModuleReference();
         Assert.NotEqual(0u, Module1.registeredMessageId);
         Module1.currentState = 7L;
-        Module1.DecrementAjo();
+        Module1.ReleaseModuleReference();
         Assert.Equal(0u, Module1.registeredMessageId);
         Assert.Equal(Module1.initialState, Module1.currentState);
-        Module1.RegisterAjxMessage();
+        Module1.RegisterModuleMessage();
     }
 
     public class Probe
