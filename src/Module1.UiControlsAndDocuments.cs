@@ -682,7 +682,7 @@ internal partial class Module1
 		return 768614336404564650uL;
 	}
 
-	internal unsafe static ulong GetMjMaxSize(StorageBase* list)
+	internal unsafe static ulong GetStorageBaseMaxSize(StorageBase* list)
 	{
 		return 2305843009213693951uL;
 	}

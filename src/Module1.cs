@@ -231,17 +231,17 @@ internal unsafe partial class Module1
         return handleSlot;
     }
 
-    internal static void CopyEvPointerFirst(std.ListNode** destination, std.ListNode** source)
+    internal static void CopyListNodePointerFirst(std.ListNode** destination, std.ListNode** source)
     {
         *(long*)destination = *(long*)source;
     }
 
-    internal static void CopyEvPointerSecond(std.ListNode** destination, std.ListNode** source)
+    internal static void CopyListNodePointerSecond(std.ListNode** destination, std.ListNode** source)
     {
         *(long*)destination = *(long*)source;
     }
 
-    internal static void CopyEvPointerThird(std.ListNode** destination, std.ListNode** source)
+    internal static void CopyListNodePointerThird(std.ListNode** destination, std.ListNode** source)
     {
         *(long*)destination = *(long*)source;
     }
@@ -445,7 +445,7 @@ internal unsafe partial class Module1
         return (TFlex.PdmFramework.Nomenclature.INomenclatureReference)handle.Target;
     }
 
-    internal static void ReleaseFv(std.ItemVector* vector)
+    internal static void ReleaseItemVector(std.ItemVector* vector)
     {
         DestroyItemVector(vector);
     }
@@ -646,7 +646,7 @@ internal unsafe partial class Module1
         return handleSlot;
     }
 
-    internal static void ReleaseFhValue(std.HandleVector* vector)
+    internal static void ReleaseHandleVector(std.HandleVector* vector)
     {
         DestroyBuffer(vector);
     }
@@ -660,13 +660,13 @@ internal unsafe partial class Module1
     /// Fixed upper bound on the element count for this vector type, independent of the vector
     /// instance. Growth beyond it is not allowed.
     /// </summary>
-    internal static ulong GetFvMaxElementCount(std.ItemVector* vector)
+    internal static ulong GetItemVectorMaxElementCount(std.ItemVector* vector)
     {
-        // Like GetFvMaxElementCount, a constant bound for this vector type.
+        // Like GetHandleVectorMaxElementCount, a constant bound for this vector type.
         return 768614336404564650ul;
     }
 
-    internal static ulong GetFhMaxElementCount(std.HandleVector* vector)
+    internal static ulong GetHandleVectorMaxElementCount(std.HandleVector* vector)
     {
         return 230584300921369395ul;
     }
@@ -701,7 +701,7 @@ internal unsafe partial class Module1
         *(long*)handleSlot = 0L;
     }
 
-    internal static void ClearIrState(std.VariantState* state)
+    internal static void ClearVariantState(std.VariantState* state)
     {
     }
 
@@ -719,11 +719,11 @@ internal unsafe partial class Module1
         return (TFlex.PdmFramework.Macros.ICodeMacroProxy)handle.Target;
     }
 
-    internal static void ClearIlState(std.VariantStorage* storage)
+    internal static void ClearVariantStorage(std.VariantStorage* storage)
     {
     }
 
-    internal static std.VariantHolder* InitializeIm(std.VariantHolder* holder, std.VariantTag tag)
+    internal static std.VariantHolder* InitializeVariantHolder(std.VariantHolder* holder, std.VariantTag tag)
     {
         // The tag is passed to the base initializer, and the same holder pointer is returned for
         // chaining.
@@ -731,47 +731,47 @@ internal unsafe partial class Module1
         return holder;
     }
 
-    internal static void MoveIlValue(std.VariantStorage* target, StringValue* source)
+    internal static void MoveVariantStorageValue(std.VariantStorage* target, StringValue* source)
     {
         *(long*)target = 0L;
     }
 
-    internal static void InitializeIlFromAtlString(std.VariantStorage* target, std.AtlStringTag* tag, AtlBjRef* value)
+    internal static void InitializeVariantStorageFromAtlString(std.VariantStorage* target, std.AtlStringTag* tag, AtlBjRef* value)
     {
-        ConstructIlFromAtlString(target, *tag, value);
+        ConstructVariantStorageFromAtlString(target, *tag, value);
     }
 
-    internal static void InitializeIlSByte(std.VariantStorage* target, DescriptionSource* tag, sbyte* value)
+    internal static void InitializeVariantStorageSByte(std.VariantStorage* target, DescriptionSource* tag, sbyte* value)
     {
         *(sbyte*)target = *value;
     }
 
-    internal static void InitializeIlByte(std.VariantStorage* target, std.ByteTag* tag, byte* value)
+    internal static void InitializeVariantStorageByte(std.VariantStorage* target, std.ByteTag* tag, byte* value)
     {
-        ConstructIlByte(target, *tag, value);
+        ConstructVariantStorageByte(target, *tag, value);
     }
 
-    internal static void InitializeIlUShort(std.VariantStorage* target, std.UShortTag* tag, ushort* value)
+    internal static void InitializeVariantStorageUShort(std.VariantStorage* target, std.UShortTag* tag, ushort* value)
     {
-        ConstructIlUShort(target, *tag, value);
+        ConstructVariantStorageUShort(target, *tag, value);
     }
 
-    internal static void InitializeIlUInt(std.VariantStorage* target, std.UIntTag* tag, uint* value)
+    internal static void InitializeVariantStorageUInt(std.VariantStorage* target, std.UIntTag* tag, uint* value)
     {
-        ConstructIlUInt(target, *tag, value);
+        ConstructVariantStorageUInt(target, *tag, value);
     }
 
-    internal static void InitializeIlULong(std.VariantStorage* target, std.ULongTag* tag, ulong* value)
+    internal static void InitializeVariantStorageULong(std.VariantStorage* target, std.ULongTag* tag, ulong* value)
     {
-        ConstructIlULong(target, *tag, value);
+        ConstructVariantStorageULong(target, *tag, value);
     }
 
-    internal static void InitializeIlDouble(std.VariantStorage* target, std.DoubleTag* tag, double* value)
+    internal static void InitializeVariantStorageDouble(std.VariantStorage* target, std.DoubleTag* tag, double* value)
     {
-        ConstructIlDouble(target, *tag, value);
+        ConstructVariantStorageDouble(target, *tag, value);
     }
 
-    internal static std.VariantStorage* ConstructIlByte(std.VariantStorage* target, std.ByteTag tag, byte* value)
+    internal static std.VariantStorage* ConstructVariantStorageByte(std.VariantStorage* target, std.ByteTag tag, byte* value)
     {
         *(byte*)target = *value;
         return target;
@@ -817,61 +817,61 @@ internal unsafe partial class Module1
         return ReadAtlString((AtlBjRef*)value);
     }
 
-    internal static std.ShortValue* ConstructJgShort(std.ShortValue* target, std.ByteTag tag, short* value)
+    internal static std.ShortValue* ConstructShortValue(std.ShortValue* target, std.ByteTag tag, short* value)
     {
         *(short*)target = *value;
         return target;
     }
 
-    internal static std.UShortValue* ConstructJfUShort(std.UShortValue* target, std.ByteTag tag, ushort* value)
+    internal static std.UShortValue* ConstructUShortValue(std.UShortValue* target, std.ByteTag tag, ushort* value)
     {
         *(ushort*)target = *value;
         return target;
     }
 
-    internal static std.IntValue* ConstructJeInt(std.IntValue* target, std.ByteTag tag, int* value)
+    internal static std.IntValue* ConstructIntValue(std.IntValue* target, std.ByteTag tag, int* value)
     {
         *(int*)target = *value;
         return target;
     }
 
-    internal static std.UIntValue* ConstructJdUInt(std.UIntValue* target, std.ByteTag tag, uint* value)
+    internal static std.UIntValue* ConstructUIntValue(std.UIntValue* target, std.ByteTag tag, uint* value)
     {
         *(uint*)target = *value;
         return target;
     }
 
-    internal static std.LongValue* ConstructJcLong(std.LongValue* target, std.ByteTag tag, long* value)
+    internal static std.LongValue* ConstructLongValue(std.LongValue* target, std.ByteTag tag, long* value)
     {
         *(long*)target = *value;
         return target;
     }
 
-    internal static std.ULongValue* ConstructJbULong(std.ULongValue* target, std.ByteTag tag, ulong* value)
+    internal static std.ULongValue* ConstructULongValue(std.ULongValue* target, std.ByteTag tag, ulong* value)
     {
         *(ulong*)target = *value;
         return target;
     }
 
-    internal static std.FloatValue* ConstructJaFloat(std.FloatValue* target, std.ByteTag tag, float* value)
+    internal static std.FloatValue* ConstructFloatValue(std.FloatValue* target, std.ByteTag tag, float* value)
     {
         *(float*)target = *value;
         return target;
     }
 
-    internal static std.DoubleValue* ConstructIvDouble(std.DoubleValue* target, std.ByteTag tag, double* value)
+    internal static std.DoubleValue* ConstructDoubleValue(std.DoubleValue* target, std.ByteTag tag, double* value)
     {
         *(double*)target = *value;
         return target;
     }
 
-    internal static std.CharValue* ConstructIzChar(std.CharValue* target, std.ByteTag tag, char* value)
+    internal static std.CharValue* ConstructCharValue(std.CharValue* target, std.ByteTag tag, char* value)
     {
         *(ushort*)target = *(ushort*)value;
         return target;
     }
 
-    internal static std.StringHolder* ConstructIxString(std.StringHolder* target, DescriptionSource tag, AtlBjRef* value)
+    internal static std.StringHolder* ConstructStringHolder(std.StringHolder* target, DescriptionSource tag, AtlBjRef* value)
     {
         // Appends value to whatever the target string already holds, so the target must be
         // initialized beforehand.
@@ -921,24 +921,24 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void DestroyJjValue(CommandList* list)
+    internal static void ReleaseCommandList(CommandList* list)
     {
         DestroyCommandList(list);
     }
 
-    internal static void CopyJsPointer(std.ListEntry** destination, std.ListEntry** source)
+    internal static void CopyListEntryPointer(std.ListEntry** destination, std.ListEntry** source)
     {
         *(long*)destination = *(long*)source;
     }
 
-    internal static void DeallocateJsBuffer(std.EntryAllocator* allocator, std.ListEntry* pointer)
+    internal static void DeallocateListEntry(std.EntryAllocator* allocator, std.ListEntry* pointer)
     {
         // The byte count passed here must equal the size used when the entry was allocated,
         // because the allocator frees by size.
         DeallocateBytes((void*)pointer, 24ul);
     }
 
-    internal static ulong GetJrMaxElementCount(std.EntryVector* vector)
+    internal static ulong GetEntryVectorMaxElementCount(std.EntryVector* vector)
     {
         // Constant upper bound on the number of entries in this vector type.
         return 576460752303423487ul;

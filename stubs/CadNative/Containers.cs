@@ -201,28 +201,28 @@ internal unsafe partial class Module1
         *(long*)variant = 0L;
     }
 
-    internal static void ConstructIlFromAtlString(std.VariantStorage* target, std.AtlStringTag tag, AtlBjRef* value)
+    internal static void ConstructVariantStorageFromAtlString(std.VariantStorage* target, std.AtlStringTag tag, AtlBjRef* value)
     {
         *(long*)target = 0L;
         SetString((AtlBjRef*)target, ReadAtlString(value));
     }
 
-    internal static void ConstructIlUShort(std.VariantStorage* target, std.UShortTag tag, ushort* value)
+    internal static void ConstructVariantStorageUShort(std.VariantStorage* target, std.UShortTag tag, ushort* value)
     {
         *(ushort*)target = *value;
     }
 
-    internal static void ConstructIlUInt(std.VariantStorage* target, std.UIntTag tag, uint* value)
+    internal static void ConstructVariantStorageUInt(std.VariantStorage* target, std.UIntTag tag, uint* value)
     {
         *(uint*)target = *value;
     }
 
-    internal static void ConstructIlULong(std.VariantStorage* target, std.ULongTag tag, ulong* value)
+    internal static void ConstructVariantStorageULong(std.VariantStorage* target, std.ULongTag tag, ulong* value)
     {
         *(ulong*)target = *value;
     }
 
-    internal static void ConstructIlDouble(std.VariantStorage* target, std.DoubleTag tag, double* value)
+    internal static void ConstructVariantStorageDouble(std.VariantStorage* target, std.DoubleTag tag, double* value)
     {
         *(double*)target = *value;
     }

@@ -137,7 +137,7 @@ public unsafe class NativeGlueTests
         Assert.False(Module1.AreNativeStringsEqual(&a, &c));
         Module1.CopyDescription(&a, &c);
         Assert.Equal("BoltM8", Module1.BoxString(null, (std.VariantValue*)&a));
-        Module1.ConstructIxString((std.StringHolder*)&empty, default, &c);
+        Module1.ConstructStringHolder((std.StringHolder*)&empty, default, &c);
         Assert.Equal("M8", Module1.ReadAtlString(&empty));
         Module1.ReleaseString(&a);
         Assert.Equal("", Module1.ReadAtlString(&a));
@@ -146,11 +146,11 @@ public unsafe class NativeGlueTests
         Assert.Equal(ulong.MaxValue, Module1.BoxUInt64(null, (std.VariantValue*)&value));
         int number = 42;
         std.IntValue slot = default;
-        Module1.ConstructJeInt(&slot, default, &number);
+        Module1.ConstructIntValue(&slot, default, &number);
         Assert.Equal(42L, Module1.BoxInt64(null, (std.VariantValue*)&slot));
         char letter = 'Ж';
         std.CharValue charSlot;
-        Module1.ConstructIzChar(&charSlot, default, &letter);
+        Module1.ConstructCharValue(&charSlot, default, &letter);
         Assert.Equal('Ж', Module1.BoxChar(null, (std.VariantValue*)&charSlot));
     }
 
