@@ -57,7 +57,7 @@ internal partial class Module1
 	/// <summary>
 	/// Delegates the clear to eea; the list memory itself stays owned by the caller.
 	/// </summary>
-	internal unsafe static void ClearCommonUiControlList(std.kc* list)
+	internal unsafe static void ClearCommonUiControlList(std.CommonUiControlList* list)
 	{
 		eea(list);
 	}
@@ -66,7 +66,7 @@ internal partial class Module1
 	/// Returns a fixed capacity bound for the list, not its current size. 2305843009213693951
 	/// equals 2^61 - 1, the largest unsigned 64-bit value divided by 8.
 	/// </summary>
-	internal unsafe static ulong GetCommonUiControlListMaxSize(std.kc* list)
+	internal unsafe static ulong GetCommonUiControlListMaxSize(std.CommonUiControlList* list)
 	{
 		return 2305843009213693951uL;
 	}
@@ -283,12 +283,12 @@ internal partial class Module1
 		*(long*)handle = 0L;
 	}
 
-	internal unsafe static void ClearDocumentReferenceList(std.lg* list)
+	internal unsafe static void ClearDocumentReferenceList(std.DocumentReferenceList* list)
 	{
 		ejg(list);
 	}
 
-	internal unsafe static ulong GetDocumentReferenceListMaxSize(std.lg* list)
+	internal unsafe static ulong GetDocumentReferenceListMaxSize(std.DocumentReferenceList* list)
 	{
 		return 2305843009213693951uL;
 	}
@@ -521,12 +521,12 @@ internal partial class Module1
 		return epk(container, value);
 	}
 
-	internal unsafe static TFPDMNomenclatureStreamData* GetNomenclatureStreamData(std.md* handle)
+	internal unsafe static TFPDMNomenclatureStreamData* GetNomenclatureStreamData(std.NomenclatureStreamDataPointer* handle)
 	{
 		return (TFPDMNomenclatureStreamData*)(*(long*)handle);
 	}
 
-	internal unsafe static NomenclatureDataStruct* GetNomenclatureDataPointer(std.eg* handle)
+	internal unsafe static NomenclatureDataStruct* GetNomenclatureDataPointer(std.NomenclatureDataPointer* handle)
 	{
 		return (NomenclatureDataStruct*)(*(long*)handle);
 	}
@@ -535,7 +535,7 @@ internal partial class Module1
 	/// Writes the flag as a 4-byte int into the first field of target and returns target so calls
 	/// can chain.
 	/// </summary>
-	internal unsafe static TFlex.fi* SetOpenFlag(TFlex.fi* target, EForWhatOpen flag)
+	internal unsafe static TFlex.ForWhatOpenFlag* SetOpenFlag(TFlex.ForWhatOpenFlag* target, EForWhatOpen flag)
 	{
 		*(int*)target = (int)flag;
 		return target;
@@ -544,7 +544,7 @@ internal partial class Module1
 	/// <summary>
 	/// Resets the same 4-byte field to zero.
 	/// </summary>
-	internal unsafe static TFlex.fi* ClearOpenFlag(TFlex.fi* target)
+	internal unsafe static TFlex.ForWhatOpenFlag* ClearOpenFlag(TFlex.ForWhatOpenFlag* target)
 	{
 		*(int*)target = 0;
 		return target;
@@ -642,18 +642,18 @@ internal partial class Module1
 		return (NomenclatureDataStruct*)(*(long*)handle);
 	}
 
-	internal unsafe static std.eg* GetStdEgFromMe(std.me* handle)
+	internal unsafe static std.NomenclatureDataPointer* GetFirstNomenclatureDataPointer(std.NomenclatureDataList* handle)
 	{
-		return (std.eg*)(*(long*)handle);
+		return (std.NomenclatureDataPointer*)(*(long*)handle);
 	}
 
-	internal unsafe static void ClearMe(std.me* handle)
+	internal unsafe static void ClearNomenclatureDataList(std.NomenclatureDataList* handle)
 	{
 		eqm(handle);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool HasNomenclatureStreamData(std.md* handle)
+	internal unsafe static bool HasNomenclatureStreamData(std.NomenclatureStreamDataPointer* handle)
 	{
 		return *(long*)handle != 0;
 	}
@@ -740,7 +740,7 @@ internal partial class Module1
 	/// <summary>
 	/// Fixed capacity bound. 1152921504606846975 is 9223372036854775807 divided by 8, rounded down.
 	/// </summary>
-	internal unsafe static ulong GetMeMaxSize(std.me* list)
+	internal unsafe static ulong GetNomenclatureDataListMaxSize(std.NomenclatureDataList* list)
 	{
 		return 1152921504606846975uL;
 	}

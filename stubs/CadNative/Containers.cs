@@ -97,17 +97,17 @@ internal unsafe partial class Module1
         FreeOwnedBlock(container);
     }
 
-    internal static void eea(std.kc* container)
+    internal static void eea(std.CommonUiControlList* container)
     {
         FreeOwnedBlock(container);
     }
 
-    internal static void ejg(std.lg* container)
+    internal static void ejg(std.DocumentReferenceList* container)
     {
         FreeOwnedBlock(container);
     }
 
-    internal static void eqm(std.me* container)
+    internal static void eqm(std.NomenclatureDataList* container)
     {
         FreeOwnedBlock(container);
     }

@@ -241,7 +241,7 @@ namespace std
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct eg { }
+    internal struct NomenclatureDataPointer { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
@@ -257,19 +257,19 @@ namespace std
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct kc { }
+    internal struct CommonUiControlList { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct lg { }
+    internal struct DocumentReferenceList { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct md { }
+    internal struct NomenclatureStreamDataPointer { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct me { }
+    internal struct NomenclatureDataList { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
@@ -361,7 +361,7 @@ namespace TFlex
 {
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct fi { }
+    internal struct ForWhatOpenFlag { }
 }
 
 namespace TFlex.Storage
