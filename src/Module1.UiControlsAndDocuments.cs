@@ -55,11 +55,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Delegates the clear to eea; the list memory itself stays owned by the caller.
+	/// Delegates the clear to FreeCommonUiControlList; the list memory itself stays owned by the
+	/// caller.
 	/// </summary>
 	internal unsafe static void ClearCommonUiControlList(std.CommonUiControlList* list)
 	{
-		eea(list);
+		FreeCommonUiControlList(list);
 	}
 
 	/// <summary>
@@ -285,7 +286,7 @@ internal partial class Module1
 
 	internal unsafe static void ClearDocumentReferenceList(std.DocumentReferenceList* list)
 	{
-		ejg(list);
+		FreeDocumentReferenceList(list);
 	}
 
 	internal unsafe static ulong GetDocumentReferenceListMaxSize(std.DocumentReferenceList* list)
@@ -518,7 +519,7 @@ internal partial class Module1
 
 	internal unsafe static AtlBjRef* ResolveAtlPointer(NativeDwRef* container, AtlBjRef* value)
 	{
-		return epk(container, value);
+		return AssignContainerString(container, value);
 	}
 
 	internal unsafe static TFPDMNomenclatureStreamData* GetNomenclatureStreamData(std.NomenclatureStreamDataPointer* handle)
@@ -649,7 +650,7 @@ internal partial class Module1
 
 	internal unsafe static void ClearNomenclatureDataList(std.NomenclatureDataList* handle)
 	{
-		eqm(handle);
+		FreeNomenclatureDataList(handle);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -700,7 +701,7 @@ internal partial class Module1
 
 	internal unsafe static void EraseNomenclatureList(std.mm* list)
 	{
-		erm((std.eu*)list);
+		FreeNomenclatureList((std.eu*)list);
 	}
 
 	internal unsafe static void SetStreamDataFlag(TFPDMNomenclatureStreamData* stream, int* flag)
@@ -710,7 +711,7 @@ internal partial class Module1
 
 	internal unsafe static void CopyDynamicBufferToStream(tfio.MemoryStream* stream, TFlex.Storage.DynamicBuffer* buffer)
 	{
-		emp(stream, buffer);
+		AttachBufferToStream(stream, buffer);
 	}
 
 	internal unsafe static void ClearNomenclatureData(NomenclatureDataStruct* data)
@@ -748,7 +749,7 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool TryReadStreamFlag(tfio.IReadStream* stream, int* flag)
 	{
-		return etc(stream, flag);
+		return ReadStreamInt(stream, flag);
 	}
 
 	/// <summary>
@@ -809,7 +810,7 @@ internal partial class Module1
 	internal unsafe static std.ns* SetNsInt(std.ns* target, std.nm tag, int* value)
 	{
 		// Returns target so calls can chain; tag only selects the overload.
-		eve((std.nt*)target, tag, value);
+		EmplaceInt((std.nt*)target, tag, value);
 		return target;
 	}
 
@@ -818,21 +819,21 @@ internal partial class Module1
 		// The tag is copied to a local before the call and target is passed as std.ny*;
 		// SetNsDouble and SetNsPath follow the same steps.
 		std.nn tagCopy = tag;
-		evf((std.ny*)target, tagCopy, value);
+		EmplaceBool((std.ny*)target, tagCopy, value);
 		return target;
 	}
 
 	internal unsafe static std.ns* SetNsDouble(std.ns* target, std.no tag, double* value)
 	{
 		std.no tagCopy = tag;
-		evg((std.ny*)target, tagCopy, value);
+		EmplaceDouble((std.ny*)target, tagCopy, value);
 		return target;
 	}
 
 	internal unsafe static std.ns* SetNsPath(std.ns* target, std.np tag, AtlBjRef* value)
 	{
 		std.np tagCopy = tag;
-		evh((std.ny*)target, tagCopy, value);
+		EmplacePath((std.ny*)target, tagCopy, value);
 		return target;
 	}
 

@@ -97,22 +97,22 @@ internal unsafe partial class Module1
         FreeOwnedBlock(container);
     }
 
-    internal static void eea(std.CommonUiControlList* container)
+    internal static void FreeCommonUiControlList(std.CommonUiControlList* container)
     {
         FreeOwnedBlock(container);
     }
 
-    internal static void ejg(std.DocumentReferenceList* container)
+    internal static void FreeDocumentReferenceList(std.DocumentReferenceList* container)
     {
         FreeOwnedBlock(container);
     }
 
-    internal static void eqm(std.NomenclatureDataList* container)
+    internal static void FreeNomenclatureDataList(std.NomenclatureDataList* container)
     {
         FreeOwnedBlock(container);
     }
 
-    internal static void erm(std.eu* container)
+    internal static void FreeNomenclatureList(std.eu* container)
     {
         FreeOwnedBlock(container);
     }
@@ -147,20 +147,20 @@ internal unsafe partial class Module1
         FreeOwnedBlock(container);
     }
 
-    internal static void emp(tfio.MemoryStream* stream, TFlex.Storage.DynamicBuffer* buffer)
+    internal static void AttachBufferToStream(tfio.MemoryStream* stream, TFlex.Storage.DynamicBuffer* buffer)
     {
         *(long*)stream = *(long*)buffer;
     }
 
     /// <summary>Stores a copy of the string in the container's slot and gives that slot.</summary>
-    internal static AtlBjRef* epk(NativeDwRef* container, AtlBjRef* value)
+    internal static AtlBjRef* AssignContainerString(NativeDwRef* container, AtlBjRef* value)
     {
         SetString((AtlBjRef*)container, ReadAtlString(value));
         return (AtlBjRef*)container;
     }
 
     /// <summary>Reads the int the stream points at; false for a stream with no data.</summary>
-    internal static bool etc(tfio.IReadStream* stream, int* flag)
+    internal static bool ReadStreamInt(tfio.IReadStream* stream, int* flag)
     {
         int* data = *(int**)stream;
         if (data == null)
@@ -171,22 +171,22 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void eve(std.nt* target, std.nm tag, int* value)
+    internal static void EmplaceInt(std.nt* target, std.nm tag, int* value)
     {
         *(int*)target = *value;
     }
 
-    internal static void evf(std.ny* target, std.nn tag, bool* value)
+    internal static void EmplaceBool(std.ny* target, std.nn tag, bool* value)
     {
         *(bool*)target = *value;
     }
 
-    internal static void evg(std.ny* target, std.no tag, double* value)
+    internal static void EmplaceDouble(std.ny* target, std.no tag, double* value)
     {
         *(double*)target = *value;
     }
 
-    internal static void evh(std.ny* target, std.np tag, AtlBjRef* value)
+    internal static void EmplacePath(std.ny* target, std.np tag, AtlBjRef* value)
     {
         SetString((AtlBjRef*)target, ReadAtlString(value));
     }
