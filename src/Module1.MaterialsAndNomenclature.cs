@@ -274,7 +274,7 @@ internal unsafe partial class Module1
     /// then the value is written to the destination, so only _Obj holds it afterwards. If both
     /// arguments name the same slot, the value is read, zeroed and written back, so it survives.
     /// </summary>
-    internal static unsafe void MoveFolderNodeHandle(PanelEntry* _Obj, PanelDescriptor* a) {
+    internal static unsafe void MoveFolderNodeHandle(MaterialFolderNodePointerTarget* _Obj, MaterialFolderNodePointer* a) {
         TFPDMMaterialFolderNode* a1 = (TFPDMMaterialFolderNode*)*(long*)a;
         *(long*)a = 0;
         *(long*)_Obj = (long)a1;
@@ -284,7 +284,7 @@ internal unsafe partial class Module1
     /// Uses the same move order for a material node pointer. Any pointer already in _Obj is
     /// overwritten, not released.
     /// </summary>
-    internal static unsafe void MoveMaterialNodeHandle(PanelGroup* _Obj, PanelFrame* a) {
+    internal static unsafe void MoveMaterialNodeHandle(MaterialNodePointerTarget* _Obj, MaterialNodePointer* a) {
         TFPDMMaterialNode* a1 = (TFPDMMaterialNode*)*(long*)a;
         *(long*)a = 0;
         *(long*)_Obj = (long)a1;

@@ -109,9 +109,9 @@ internal partial class Module1 {
 	/// without being destroyed.
 	/// </summary>
 	internal static unsafe void MoveHandle(PdmRecord40* _Obj, PdmRecord39* a) {
-		var fileStructureVariant = (TFPDMRevisionLevelItem*)(*(long*)a);
+		var pointer = (TFPDMRevisionLevelItem*)(*(long*)a);
 		*(long*)a = 0L;
-		*(long*)_Obj = (long)fileStructureVariant;
+		*(long*)_Obj = (long)pointer;
 	}
 
 	internal static unsafe ulong GetSequenceMaxSize(SequenceBuffer* a) {
@@ -285,10 +285,10 @@ internal partial class Module1 {
 	/// Same ownership transfer as MoveHandle: the source is zeroed and the destination is
 	/// overwritten without being released.
 	/// </summary>
-	internal static unsafe void MoveAssocParameter(SectionCache* _Obj, SectionBounds* a) {
-		var fileStructureVariant = (TFPDMAssocParameter*)(*(long*)a);
+	internal static unsafe void MoveAssocParameter(AssocParameterPointerTarget* _Obj, AssocParameterPointer* a) {
+		var pointer = (TFPDMAssocParameter*)(*(long*)a);
 		*(long*)a = 0L;
-		*(long*)_Obj = (long)fileStructureVariant;
+		*(long*)_Obj = (long)pointer;
 	}
 
 	internal static unsafe void AssignValueBoxEmpty(DescriptionStorage* _Obj, ValueBox* a, std.monostate* b) {
@@ -695,18 +695,18 @@ internal partial class Module1 {
 	/// Ownership moves from the list slot to the remark slot, and the source is cleared.
 	/// </summary>
 	internal static unsafe void MoveRemarkList(PdmRecord27* _Obj, PdmRecord26* a) {
-		var fileStructureVariant = (TFPDMRemark*)(*(long*)a);
+		var pointer = (TFPDMRemark*)(*(long*)a);
 		*(long*)a = 0L;
-		*(long*)_Obj = (long)fileStructureVariant;
+		*(long*)_Obj = (long)pointer;
 	}
 
 	/// <summary>
 	/// Ownership transfer for the status event. The destination's old value is not destroyed.
 	/// </summary>
 	internal static unsafe void MoveRemarkStatusEvent(PdmRecord29* _Obj, PdmRecord28* a) {
-		var fileStructureVariant = (TFPDMRemarkStatusEvent*)(*(long*)a);
+		var pointer = (TFPDMRemarkStatusEvent*)(*(long*)a);
 		*(long*)a = 0L;
-		*(long*)_Obj = (long)fileStructureVariant;
+		*(long*)_Obj = (long)pointer;
 	}
 
 	internal static unsafe void InitializeCih() {

@@ -735,7 +735,7 @@ internal partial class Module1
     Module1.SetWorkMixSharedPath(workMix, pathName1);
   }
 
-  internal static unsafe void ReleaseNativeBuffer(WaitJob* a)
+  internal static unsafe void ReleaseNativeBuffer(FileRepresentationPointer* a)
   {
     ulong num = (ulong) *(long*) a;
     if (num == 0UL)
@@ -816,7 +816,7 @@ internal partial class Module1
     Module1.AssignSharedPath(_Obj, a);
   }
 
-  internal static unsafe void MoveFileRepresentationPointer(WorkKey* _Obj, WaitJob* a)
+  internal static unsafe void MoveFileRepresentationPointer(FileRepresentationPointerTarget* _Obj, FileRepresentationPointer* a)
   {
     TFPDMFileRepresentation* tfpdmFileRepresentationPtr = *(TFPDMFileRepresentation**) a;
     *(long*) a = 0L;
@@ -855,14 +855,14 @@ internal partial class Module1
 
   internal static unsafe SharedPathName* CastSharedPathName(NativeXgRef* _Pr) => (SharedPathName*) _Pr;
 
-  internal static unsafe TFPDMDesktopProxy* ReadDesktopProxy(UvCoordinate* a) => *(TFPDMDesktopProxy**) a;
+  internal static unsafe TFPDMDesktopProxy* ReadDesktopProxy(DesktopProxySlot* a) => *(TFPDMDesktopProxy**) a;
 
   /// <summary>
   /// A zero slot means there is no desktop proxy. Check this before calling ReadDesktopProxy, which
   /// returns the raw pointer unchecked.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool IsNullDesktopProxy(UvCoordinate* a) => *(long*) a == 0L;
+  internal static unsafe bool IsNullDesktopProxy(DesktopProxySlot* a) => *(long*) a == 0L;
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool IsNotNullPointer(PdmRecord61* a) => *(long*) a != 0L;

@@ -76,7 +76,7 @@ internal partial class Module1
 	/// Ownership transfer: the source slot is zeroed before the destination is written, so the
 	/// pointer is held by exactly one slot and is never released twice.
 	/// </summary>
-	internal unsafe static void MoveCommonUiControlInfoPointer(KeyBinding* destination, KeyEntry* source)
+	internal unsafe static void MoveCommonUiControlInfoPointer(CommonUiControlInfoPointerTarget* destination, CommonUiControlInfoPointer* source)
 	{
 		TFPDMCommonUiControlInfo* pointer = (TFPDMCommonUiControlInfo*)(*(long*)source);
 		*(long*)source = 0L;

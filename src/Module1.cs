@@ -944,7 +944,7 @@ internal unsafe partial class Module1
         return 576460752303423487ul;
     }
 
-    internal static void ReleaseNativeHandle(KeyBinding* binding)
+    internal static void ReleaseNativeHandle(CommonUiControlInfoPointerTarget* binding)
     {
         ulong pointer = (ulong)(*(long*)binding);
         if (pointer != 0ul)
@@ -962,7 +962,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void ReleaseNativeHandle(KeyEntry* entry)
+    internal static void ReleaseNativeHandle(CommonUiControlInfoPointer* entry)
     {
         ulong pointer = (ulong)(*(long*)entry);
         if (pointer != 0ul)

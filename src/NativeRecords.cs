@@ -63,7 +63,7 @@ internal struct KeyArgs { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct KeyBinding { }
+internal struct CommonUiControlInfoPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -71,7 +71,7 @@ internal struct KeyDescriptor { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct KeyEntry { }
+internal struct CommonUiControlInfoPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -79,11 +79,11 @@ internal struct KeyFrame { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct LinkQueue { }
+internal struct ExplorerCommandHandlerProxy { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct LinkRecord { }
+internal struct ExplorerControlProxy { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -163,19 +163,19 @@ internal struct PairValue { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PanelDescriptor { }
+internal struct MaterialFolderNodePointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PanelEntry { }
+internal struct MaterialFolderNodePointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PanelFrame { }
+internal struct MaterialNodePointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PanelGroup { }
+internal struct MaterialNodePointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -319,11 +319,11 @@ internal struct RouteOptions { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct SectionBounds { }
+internal struct AssocParameterPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct SectionCache { }
+internal struct AssocParameterPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -530,7 +530,7 @@ internal struct UtilityTag { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct UvCoordinate { }
+internal struct DesktopProxySlot { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -562,11 +562,11 @@ internal struct VertexGroup { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct WaitJob { }
+internal struct FileRepresentationPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct WorkKey { }
+internal struct FileRepresentationPointerTarget { }
 
 /// <summary>
 /// A native proxy object: its first eight bytes count the owners beyond the first (see

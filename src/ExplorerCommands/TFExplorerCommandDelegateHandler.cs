@@ -6,9 +6,9 @@ namespace ExplorerCommands
 {
     internal sealed partial class TFExplorerCommandDelegateHandler : System.IDisposable
     {
-        internal unsafe LinkQueue* m_pHandler;
+        internal unsafe ExplorerCommandHandlerProxy* m_pHandler;
 
-        internal unsafe LinkRecord* m_pControl;
+        internal unsafe ExplorerControlProxy* m_pControl;
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)

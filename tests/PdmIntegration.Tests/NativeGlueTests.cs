@@ -190,7 +190,7 @@ public unsafe class NativeGlueTests
         Assert.Equal(1L, handlerProxy->m_extraReferences);
 
         TFPDMProxy* queue = NewProxy(2), control = NewProxy(2);
-        var explorer = new ExplorerCommands.TFExplorerCommandDelegateHandler { m_pHandler = (LinkQueue*)queue, m_pControl = (LinkRecord*)control };
+        var explorer = new ExplorerCommands.TFExplorerCommandDelegateHandler { m_pHandler = (ExplorerCommandHandlerProxy*)queue, m_pControl = (ExplorerControlProxy*)control };
         explorer.Dispose();
         explorer.Dispose();
         Assert.True(explorer.m_pHandler == null && explorer.m_pControl == null);
