@@ -67,8 +67,7 @@ internal unsafe partial class Module1
     /// becomes IntPtr.Zero.
     /// </summary>
     internal static unsafe IMaterial SelectMaterialWithOwner(IMaterials materials, WindowHandle* dialogOwner) {
-        IntPtr dialogOwner1 = new IntPtr(dialogOwner);
-        return materials.SelectMaterial(dialogOwner1);
+        return materials.SelectMaterial(new IntPtr(dialogOwner));
     }
 
     /// <summary>
@@ -79,16 +78,14 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe IMaterial SelectMaterialSafe(IMaterials materials, WindowHandle* dialogOwner) {
         try {
-            IMaterial num = SelectMaterialWithOwner(materials, dialogOwner);
-            return num;
+            return SelectMaterialWithOwner(materials, dialogOwner);
         } catch (MemberAccessException) {
             return materials.SelectMaterial();
         }
     }
 
     internal static unsafe IMaterialMark SelectMaterialMarkWithOwner(IMaterials materials, WindowHandle* dialogOwner) {
-        IntPtr dialogOwner1 = new IntPtr(dialogOwner);
-        return materials.SelectMaterialMark(dialogOwner1);
+        return materials.SelectMaterialMark(new IntPtr(dialogOwner));
     }
 
     /// <summary>
@@ -96,8 +93,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe IMaterialMark SelectMaterialMarkSafe(IMaterials materials, WindowHandle* dialogOwner) {
         try {
-            IMaterialMark num = SelectMaterialMarkWithOwner(materials, dialogOwner);
-            return num;
+            return SelectMaterialMarkWithOwner(materials, dialogOwner);
         } catch (MemberAccessException) {
             return materials.SelectMaterialMark();
         }
@@ -105,8 +101,7 @@ internal unsafe partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SelectWorkingCopyMaterialWithOwner(IMaterials materials, IWorkingCopy workingCopy, INomenclatureItem nomenclatureObject, WindowHandle* dialogOwner, ref IMaterialData materialData) {
-        IntPtr dialogOwner1 = new IntPtr(dialogOwner);
-        return materials.SelectWorkingCopyMaterial(dialogOwner1, workingCopy, nomenclatureObject, ref materialData);
+        return materials.SelectWorkingCopyMaterial(new IntPtr(dialogOwner), workingCopy, nomenclatureObject, ref materialData);
     }
 
     /// <summary>
@@ -117,8 +112,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SelectWorkingCopyMaterialSafe(IMaterials materials, IWorkingCopy workingCopy, INomenclatureItem nomenclatureObject, WindowHandle* dialogOwner, ref IMaterialData materialData) {
         try {
-            bool flag = SelectWorkingCopyMaterialWithOwner(materials, workingCopy, nomenclatureObject, dialogOwner, ref materialData);
-            return flag;
+            return SelectWorkingCopyMaterialWithOwner(materials, workingCopy, nomenclatureObject, dialogOwner, ref materialData);
         } catch (MemberAccessException) {
             return materials.SelectWorkingCopyMaterial(workingCopy, nomenclatureObject, ref materialData);
         }
@@ -129,8 +123,7 @@ internal unsafe partial class Module1
     }
 
     internal static unsafe IMaterialSource SelectMaterialSourceWithOwner(IMaterials materials, WindowHandle* dialogOwner) {
-        IntPtr dialogOwner1 = new IntPtr(dialogOwner);
-        return materials.SelectMaterialSource(dialogOwner1);
+        return materials.SelectMaterialSource(new IntPtr(dialogOwner));
     }
 
     /// <summary>
@@ -139,8 +132,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe IMaterialSource SelectMaterialSourceSafe(IMaterials materials, WindowHandle* dialogOwner) {
         try {
-            IMaterialSource num = SelectMaterialSourceWithOwner(materials, dialogOwner);
-            return num;
+            return SelectMaterialSourceWithOwner(materials, dialogOwner);
         } catch (MemberAccessException) {
             return SelectMaterialSource(materials);
         }
@@ -722,8 +714,7 @@ internal unsafe partial class Module1
     /// opens the same selection without a parent window.
     /// </summary>
     internal static unsafe IParameterDescription SelectConfigurationParameterWithOwner(INomenclatureItem item, WindowHandle* dialogOwner) {
-        IntPtr dialogOwner1 = new IntPtr(dialogOwner);
-        return item.SelectConfigurationParameterDescription(dialogOwner1);
+        return item.SelectConfigurationParameterDescription(new IntPtr(dialogOwner));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -788,8 +779,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe IParameterDescription SelectReferenceParameterWithOwner(IReferenceItem item, WindowHandle* dialogOwner, AtlBjRef* description) {
         string text = ReadAtlString(description);
-        IntPtr dialogOwner1 = new IntPtr(dialogOwner);
-        return item.SelectParameterDescription(dialogOwner1, text);
+        return item.SelectParameterDescription(new IntPtr(dialogOwner), text);
     }
 
     internal static unsafe IParameterDescription SelectReferenceParameterByName(IReferenceItem item, AtlBjRef* description) {
@@ -798,8 +788,7 @@ internal unsafe partial class Module1
     }
 
     internal static unsafe IParameterDescription SelectReferenceParameterWithOwnerOnly(IReferenceItem item, WindowHandle* dialogOwner) {
-        IntPtr dialogOwner1 = new IntPtr(dialogOwner);
-        return item.SelectParameterDescription(dialogOwner1);
+        return item.SelectParameterDescription(new IntPtr(dialogOwner));
     }
 
     internal static IParameterDescription SelectReferenceParameter(IReferenceItem item) {

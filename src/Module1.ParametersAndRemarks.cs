@@ -272,7 +272,6 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void ConsumeValueBox(DescriptionStorage* _Obj, ValueBox* a) {
-		ValueBox iA = *a;
 	}
 
 	internal static unsafe DescriptionStorage* CopyToDescriptionStorage(DescriptionStorage* a, DescriptionSource A_0, AtlBjRef* b) {
@@ -292,7 +291,6 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void AssignValueBoxEmpty(DescriptionStorage* _Obj, ValueBox* a, std.monostate* b) {
-		ValueBox iA = *a;
 	}
 
 	/// <summary>
@@ -300,7 +298,6 @@ internal partial class Module1 {
 	/// outlive the storage.
 	/// </summary>
 	internal static unsafe void AssignStringValue(DescriptionStorage* _Obj, StringValue* a, char** b) {
-		StringValue value = *a;
 		*(long*)_Obj = *(long*)b;
 	}
 
@@ -309,11 +306,9 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void AssignValueBoxEmptyAlt(DescriptionStorage* _Obj, ValueBox* a, std.monostate* b) {
-		ValueBox iA = *a;
 	}
 
 	internal static unsafe void AssignStringValueAlt(DescriptionStorage* _Obj, StringValue* a, char** b) {
-		StringValue value = *a;
 		*(long*)_Obj = *(long*)b;
 	}
 
@@ -469,12 +464,9 @@ internal partial class Module1 {
 		if (text.Length != 38 || text[0] != '[' || text[37] != ']') {
 			return false;
 		}
-		var text2 = "D";
 		// Strips the brackets and requires the hyphenated 8-4-4-4-12 layout. Braces or extra text
 		// inside the brackets are rejected.
-		var num = Guid.TryParseExact(text.Substring(1, 36), text2, out guid) ? 1 : 0;
-
-		return (byte)num != 0;
+		return Guid.TryParseExact(text.Substring(1, 36), "D", out guid);
 	}
 
 	internal static void SetValueComparer(PDMParameterValue parameter, IEqualityComparer<object> comparer) {
@@ -538,7 +530,6 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void ReleaseValueSlot(ValueSlot* _Obj, ValueBox* a) {
-		ValueBox iA = *a;
 	}
 
 	/// <summary>
@@ -547,10 +538,8 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe void AssignValueByKind(ulong _Idx, ValueVariant* _Obj, DoubleSource* a) {
 		if (_Idx != 0L) {
-			var num = _Idx - 1L;
-			if (num != 0L) {
-				var num2 = num - 1L;
-				if (num2 != 0L) {
+			if (_Idx != 1L) {
+				if (_Idx != 2L) {
 					SetFunctionalComparer(_Obj, a);
 				}
 				else {
@@ -564,7 +553,6 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void AssignDoubleValue(ValueSlot* _Obj, StringValue* a, double* b) {
-		StringValue value = *a;
 		*(double*)_Obj = *b;
 	}
 
@@ -720,8 +708,7 @@ internal partial class Module1 {
 			var method = @object.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public, null, argTypes, null);
 			// A null returnType accepts any return type. Otherwise the return type must be
 			// identical; a derived type does not match.
-			var num = method != null && ((returnType == null) || (returnType == method.ReturnType)) ? 1 : 0;
-			return (byte)num != 0;
+			return method != null && ((returnType == null) || (returnType == method.ReturnType));
 		}
 		catch (AmbiguousMatchException) {
 			return true;

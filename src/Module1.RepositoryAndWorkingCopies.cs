@@ -292,7 +292,7 @@ internal partial class Module1
   {
     // Copies the current SharedValue. Later changes to SharedValue are not seen unless this runs
     // again.
-    Module1.CrsValue = Module1.SharedValue;
+    CrsValue = SharedValue;
   }
 
   internal static OpenningContext OpenContextByGuid(IServiceSet services, Guid guid) => services.GetOpenningContext(guid);
@@ -353,66 +353,66 @@ internal partial class Module1
   {
     // A zero slot means nothing is owned, so no destroy call is made. The slot itself is not
     // cleared here.
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord31* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(UniqueQuery* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord51* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord30* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(VertexGroup* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(VectorJoint* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord50* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   [DebuggerStepThrough]
@@ -514,9 +514,9 @@ internal partial class Module1
     // Unlike the plain moves, this move first destroys the proxy that a currently holds, then
     // takes other's pointer and clears other. Passing the same record as both arguments would
     // destroy the pointer being moved.
-    ulong num = (ulong) *(long*) a;
-    if (num != 0UL)
-      DestroyProxy((TFPDMProxy*) num);
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer != 0UL)
+      DestroyProxy((TFPDMProxy*) pointer);
     TFPDMTechReqObject* tfpdmTechReqObjectPtr = *(TFPDMTechReqObject**) other;
     *(long*) other = 0L;
     *(TFPDMTechReqObject**) a = tfpdmTechReqObjectPtr;
@@ -530,27 +530,27 @@ internal partial class Module1
   {
     // The destination gets the same pointer as the source, and AddProxyReference is then called on
     // that pointer. A zero pointer is copied through without any call.
-    long num = *(long*) other;
-    *(long*) a = num;
-    if (num != 0L)
-      AddProxyReference((TFPDMProxy*) num);
+    long pointer = *(long*) other;
+    *(long*) a = pointer;
+    if (pointer != 0L)
+      AddProxyReference((TFPDMProxy*) pointer);
     return a;
   }
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord49* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord48* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   [SecuritySafeCritical]
@@ -611,7 +611,7 @@ internal partial class Module1
 
   internal static unsafe void InitializeCya()
   {
-    Module1.CyaValue = Module1.SharedValue;
+    CyaValue = SharedValue;
   }
 
   internal static unsafe void SetOpenningContextReadOnly(TFPDMOpenningContext* native, OpenningContext @managed)
@@ -737,10 +737,10 @@ internal partial class Module1
 
   internal static unsafe void ReleaseNativeBuffer(FileRepresentationPointer* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   [DebuggerStepThrough]
@@ -832,7 +832,7 @@ internal partial class Module1
 
   internal static unsafe void InitializeDbc()
   {
-    Module1.DbcValue = Module1.SharedValue;
+    DbcValue = SharedValue;
   }
 
   internal static unsafe TFPDMCommonCADParameterType GetTransformationMapType(TransformationMapParameter* a)
@@ -869,10 +869,10 @@ internal partial class Module1
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord54* a)
   {
-    ulong num = (ulong) *(long*) a;
-    if (num == 0UL)
+    ulong pointer = (ulong) *(long*) a;
+    if (pointer == 0UL)
       return;
-    DestroyProxy((TFPDMProxy*) num);
+    DestroyProxy((TFPDMProxy*) pointer);
   }
 
   /// <summary>

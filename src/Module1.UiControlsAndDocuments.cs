@@ -758,10 +758,10 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void FreeNwHandle(PdmRecord32* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		if (num != 0L)
+		ulong pointer = (ulong)(*(long*)handle);
+		if (pointer != 0L)
 		{
-			DestroyProxy((TFPDMProxy*)num);
+			DestroyProxy((TFPDMProxy*)pointer);
 		}
 	}
 
@@ -816,24 +816,20 @@ internal partial class Module1
 
 	internal unsafe static std.ns* SetNsBool(std.ns* target, std.nn tag, bool* value)
 	{
-		// The tag is copied to a local before the call and target is passed as std.ny*;
-		// SetNsDouble and SetNsPath follow the same steps.
-		std.nn tagCopy = tag;
-		EmplaceBool((std.ny*)target, tagCopy, value);
+		// target is passed as std.ny*; SetNsDouble and SetNsPath follow the same steps.
+		EmplaceBool((std.ny*)target, tag, value);
 		return target;
 	}
 
 	internal unsafe static std.ns* SetNsDouble(std.ns* target, std.no tag, double* value)
 	{
-		std.no tagCopy = tag;
-		EmplaceDouble((std.ny*)target, tagCopy, value);
+		EmplaceDouble((std.ny*)target, tag, value);
 		return target;
 	}
 
 	internal unsafe static std.ns* SetNsPath(std.ns* target, std.np tag, AtlBjRef* value)
 	{
-		std.np tagCopy = tag;
-		EmplacePath((std.ny*)target, tagCopy, value);
+		EmplacePath((std.ny*)target, tag, value);
 		return target;
 	}
 
@@ -918,19 +914,19 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void FreeOkBlock(OverlayKey* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		if (num != 0L)
+		ulong pointer = (ulong)(*(long*)handle);
+		if (pointer != 0L)
 		{
-			DestroyProxy((TFPDMProxy*)num);
+			DestroyProxy((TFPDMProxy*)pointer);
 		}
 	}
 
 	internal unsafe static void FreeOmBlock(OverlayMask* handle)
 	{
-		ulong num = (ulong)(*(long*)handle);
-		if (num != 0L)
+		ulong pointer = (ulong)(*(long*)handle);
+		if (pointer != 0L)
 		{
-			DestroyProxy((TFPDMProxy*)num);
+			DestroyProxy((TFPDMProxy*)pointer);
 		}
 	}
 

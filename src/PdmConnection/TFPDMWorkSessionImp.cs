@@ -70,7 +70,7 @@ namespace PdmConnection
 
         public void Detach()
         {
-            if ((m_eventDelegate != null))
+            if (m_eventDelegate != null)
             {
                 try
                 {
