@@ -540,12 +540,12 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasValueFp(HandleFp* a) {
+    internal static unsafe bool HasAssemblyTreeProxy(AssemblyTreeProxyHandle* a) {
         return *(long*)a != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool HasValueFx(HandleFx* a) {
+    internal static unsafe bool HasNomenclatureObjectProxy(NomenclatureObjectProxyHandle* a) {
         return *(long*)a != 0;
     }
 

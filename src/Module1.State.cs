@@ -86,12 +86,12 @@ internal unsafe partial class Module1
     /// <summary>Copies a storage reference into a slot, which becomes one more owner of it.</summary>
     internal static void CopyStorageRef(StorageRef* target, StorageRef* source)
     {
-        CopyRetained((HandleFp*)target, (HandleFp*)source);
+        CopyRetained((AssemblyTreeProxyHandle*)target, (AssemblyTreeProxyHandle*)source);
     }
 
     internal static void ReleaseStorageRef(StorageRef* storageRef)
     {
-        ReleaseNativeHandle((HandleFp*)storageRef);
+        ReleaseNativeHandle((AssemblyTreeProxyHandle*)storageRef);
         *(long*)storageRef = 0L;
     }
 

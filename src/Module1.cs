@@ -321,7 +321,7 @@ internal unsafe partial class Module1
     /// Both slots end up holding the same proxy pointer, which gains one reference; a null source is
     /// copied without any proxy call.
     /// </summary>
-    internal static HandleFp* CopyRetained(HandleFp* handleSlot, HandleFp* other)
+    internal static AssemblyTreeProxyHandle* CopyRetained(AssemblyTreeProxyHandle* handleSlot, AssemblyTreeProxyHandle* other)
     {
         long pointer = *(long*)other;
         *(long*)handleSlot = pointer;
@@ -332,7 +332,7 @@ internal unsafe partial class Module1
         return handleSlot;
     }
 
-    internal static void ReleaseNativeHandle(HandleFp* handleSlot)
+    internal static void ReleaseNativeHandle(AssemblyTreeProxyHandle* handleSlot)
     {
         ulong pointer = (ulong)(*(long*)handleSlot);
         if (pointer != 0ul)

@@ -65,17 +65,17 @@ public unsafe class NativeGlueTests
     public void PointerSlotsMoveCopyAndReleaseOnce()
     {
         TFPDMProxy* proxy = NewProxy();
-        HandleFp first, second, moved = default;
+        AssemblyTreeProxyHandle first, second, moved = default;
         *(TFPDMProxy**)&first = proxy;
         Module1.CopyRetained(&second, &first);
         Assert.Equal((long)proxy, *(long*)&second);
         Assert.Equal(1L, proxy->m_extraReferences);
         Module1.ReleaseNativeHandle(&first);
         Assert.Equal(0L, proxy->m_extraReferences);
-        HandleFp.MoveFrom(&moved, &second);
+        AssemblyTreeProxyHandle.MoveFrom(&moved, &second);
         Assert.Equal(0L, *(long*)&second);
-        HandleFp.Release(&second);
-        HandleFp.Release(&moved);
+        AssemblyTreeProxyHandle.Release(&second);
+        AssemblyTreeProxyHandle.Release(&moved);
 
         PdmRecord49 record, other, empty = default;
         *(TFPDMProxy**)&record = proxy = NewProxy();
@@ -93,9 +93,9 @@ public unsafe class NativeGlueTests
         Assert.False(Module1.IsNullHandle(&tree));
         Module1.ReleaseNativeHandle(&tree);
 
-        HandleFx fx;
+        NomenclatureObjectProxyHandle fx;
         *(long*)&fx = 8L;
-        HandleFx.MoveFrom(null, &fx);
+        NomenclatureObjectProxyHandle.MoveFrom(null, &fx);
         Assert.Equal(8L, *(long*)&fx);
 
         StorageRef storage, copy;

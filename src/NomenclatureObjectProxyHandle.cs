@@ -4,11 +4,11 @@
 /// </summary>
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
 [System.Runtime.CompilerServices.NativeCppClass]
-internal struct HandleFx
+internal struct NomenclatureObjectProxyHandle
 {
     private unsafe TFPDMNomenclatureObjectProxy* m_pProxy;
 
-    public static unsafe void MoveFrom(HandleFx* target, HandleFx* source)
+    public static unsafe void MoveFrom(NomenclatureObjectProxyHandle* target, NomenclatureObjectProxyHandle* source)
     {
         if (target != null)
         {

@@ -5,11 +5,11 @@
 /// </summary>
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
 [System.Runtime.CompilerServices.NativeCppClass]
-internal struct HandleFp
+internal struct AssemblyTreeProxyHandle
 {
     private unsafe TFPDMAssemblyTreeProxy* m_pProxy;
 
-    public static unsafe void MoveFrom(HandleFp* target, HandleFp* source)
+    public static unsafe void MoveFrom(AssemblyTreeProxyHandle* target, AssemblyTreeProxyHandle* source)
     {
         if (target != null)
         {
@@ -19,7 +19,7 @@ internal struct HandleFp
         }
     }
 
-    public static unsafe void Release(HandleFp* handle)
+    public static unsafe void Release(AssemblyTreeProxyHandle* handle)
     {
         TFPDMAssemblyTreeProxy* proxy = handle->m_pProxy;
         if (proxy != null)
