@@ -501,7 +501,7 @@ internal unsafe partial class Module1
     /// or null if none has it. Example: profiles A ("Main") and B ("Alt"), both with that name; a
     /// request for "Alt" gives B and a request for "Other" gives A.
     /// </summary>
-    internal static unsafe PDMApplicationRelationProfile FindTfProfile(IReadOnlyList<PDMApplicationRelationProfile> profiles, AtlBjRef* name) {
+    internal static unsafe PDMApplicationRelationProfile FindTfProfile(IReadOnlyList<PDMApplicationRelationProfile> profiles, CStringW* name) {
         string text = ReadAtlString(name);
         PDMApplicationRelationProfile pDMApplicationRelationProfile = null;
         foreach (PDMApplicationRelationProfile profile in profiles) {
@@ -517,7 +517,7 @@ internal unsafe partial class Module1
         return pDMApplicationRelationProfile;
     }
 
-    internal static unsafe PDMApplicationRelationProfile FindProfileByName(TFPDMNomenclature* a, AtlBjRef* profileName) {
+    internal static unsafe PDMApplicationRelationProfile FindProfileByName(TFPDMNomenclature* a, CStringW* profileName) {
         IReadOnlyList<PDMApplicationRelationProfile> a1 = GetNomenclatureProfiles(a);
         return FindTfProfile(a1, profileName);
     }
@@ -617,7 +617,7 @@ internal unsafe partial class Module1
     /// character pointer by GetStringPointer, while the first is passed as is.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool AreNativeStringsEqual(AtlBjRef* str1, AtlBjRef* str2) {
+    internal static unsafe bool AreNativeStringsEqual(CStringW* str1, CStringW* str2) {
         return CompareNativeStrings(str1, GetStringPointer((NativeStringW*)str2)) == 0;
     }
 
@@ -777,12 +777,12 @@ internal unsafe partial class Module1
     /// differ only in whether they pass an owner window, a description, both or neither to
     /// SelectParameterDescription.
     /// </summary>
-    internal static unsafe IParameterDescription SelectReferenceParameterWithOwner(IReferenceItem item, WindowHandle* dialogOwner, AtlBjRef* description) {
+    internal static unsafe IParameterDescription SelectReferenceParameterWithOwner(IReferenceItem item, WindowHandle* dialogOwner, CStringW* description) {
         string text = ReadAtlString(description);
         return item.SelectParameterDescription(new IntPtr(dialogOwner), text);
     }
 
-    internal static unsafe IParameterDescription SelectReferenceParameterByName(IReferenceItem item, AtlBjRef* description) {
+    internal static unsafe IParameterDescription SelectReferenceParameterByName(IReferenceItem item, CStringW* description) {
         string text = ReadAtlString(description);
         return item.SelectParameterDescription(text);
     }

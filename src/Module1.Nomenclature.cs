@@ -71,7 +71,7 @@ internal unsafe partial class Module1
 
     internal static string ReadPathString(NativePath path)
     {
-        return ReadAtlString((AtlBjRef*)&path);
+        return ReadAtlString((CStringW*)&path);
     }
 
     /// <summary>
@@ -82,7 +82,7 @@ internal unsafe partial class Module1
     {
         fixed (SharedPathName* name = &workingCopyFileName)
         {
-            SetString((AtlBjRef*)name, GetWorkingCopy((WorkingCopyHandle*)workingCopy).FullFilePath);
+            SetString((CStringW*)name, GetWorkingCopy((WorkingCopyHandle*)workingCopy).FullFilePath);
             return name;
         }
     }

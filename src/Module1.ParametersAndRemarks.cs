@@ -18,7 +18,7 @@ internal partial class Module1 {
 	/// throws TypeLoadException or MemberAccessException, and the next step is tried. Any other
 	/// exception propagates. The result is null only when every variant is missing.
 	/// </summary>
-	internal static unsafe IParameterDescription ResolveParameterDescription(IReferenceItem reference, WindowHandle* dialogOwner, AtlBjRef* description) {
+	internal static unsafe IParameterDescription ResolveParameterDescription(IReferenceItem reference, WindowHandle* dialogOwner, CStringW* description) {
 		try {
 			return SelectReferenceParameterWithOwner(reference, dialogOwner, description);
 		}
@@ -99,7 +99,7 @@ internal partial class Module1 {
 		ClearSequenceBufferCore(a);
 	}
 
-	internal static unsafe void CopyDescription(AtlBjRef* _Obj, AtlBjRef* a) {
+	internal static unsafe void CopyDescription(CStringW* _Obj, CStringW* a) {
 		ConcatStrings(_Obj, a);
 	}
 
@@ -267,16 +267,16 @@ internal partial class Module1 {
 	internal static unsafe void ReleaseDescriptionStorage(DescriptionStorage* a) {
 	}
 
-	internal static unsafe void AssignDescriptionFromSource(DescriptionStorage* _Obj, DescriptionSource* a, AtlBjRef* b) {
+	internal static unsafe void AssignDescriptionFromSource(DescriptionStorage* _Obj, DescriptionSource* a, CStringW* b) {
 		CopyToDescriptionStorage(_Obj, *a, b);
 	}
 
 	internal static unsafe void ConsumeValueBox(DescriptionStorage* _Obj, ValueBox* a) {
 	}
 
-	internal static unsafe DescriptionStorage* CopyToDescriptionStorage(DescriptionStorage* a, DescriptionSource A_0, AtlBjRef* b) {
+	internal static unsafe DescriptionStorage* CopyToDescriptionStorage(DescriptionStorage* a, DescriptionSource A_0, CStringW* b) {
 		// The storage is treated as an ATL string and the description is appended to it.
-		ConcatStrings((AtlBjRef*)a, b);
+		ConcatStrings((CStringW*)a, b);
 		return a;
 	}
 
@@ -301,7 +301,7 @@ internal partial class Module1 {
 		*(long*)_Obj = *(long*)b;
 	}
 
-	internal static unsafe void AssignDescriptionFromSourceAlt(DescriptionStorage* _Obj, DescriptionSource* a, AtlBjRef* b) {
+	internal static unsafe void AssignDescriptionFromSourceAlt(DescriptionStorage* _Obj, DescriptionSource* a, CStringW* b) {
 		CopyToDescriptionStorageAlt(_Obj, *a, b);
 	}
 
@@ -312,8 +312,8 @@ internal partial class Module1 {
 		*(long*)_Obj = *(long*)b;
 	}
 
-	internal static unsafe DescriptionStorage* CopyToDescriptionStorageAlt(DescriptionStorage* a, DescriptionSource A_0, AtlBjRef* b) {
-		ConcatStrings((AtlBjRef*)a, b);
+	internal static unsafe DescriptionStorage* CopyToDescriptionStorageAlt(DescriptionStorage* a, DescriptionSource A_0, CStringW* b) {
+		ConcatStrings((CStringW*)a, b);
 		return a;
 	}
 
@@ -344,13 +344,13 @@ internal partial class Module1 {
 		return reference.SelectParameterInfo(value);
 	}
 
-	internal static unsafe IParameterDescription SelectParameterDescription(IReference reference, WindowHandle* dialogOwner, AtlBjRef* description) {
+	internal static unsafe IParameterDescription SelectParameterDescription(IReference reference, WindowHandle* dialogOwner, CStringW* description) {
 		var stringStd = ReadAtlString(description);
 		var value = (IntPtr)dialogOwner;
 		return reference.SelectParameterDescription(value, stringStd);
 	}
 
-	internal static unsafe IParameterDescription SelectParameterDescription(IReference reference, AtlBjRef* description) {
+	internal static unsafe IParameterDescription SelectParameterDescription(IReference reference, CStringW* description) {
 		return reference.SelectParameterDescription(ReadAtlString(description));
 	}
 
@@ -367,7 +367,7 @@ internal partial class Module1 {
 	/// Same fallback chain as ResolveParameterDescription, applied to an IReference. Keep the order
 	/// richest-first, or a newer framework would lose the owner window and the description text.
 	/// </summary>
-	internal static unsafe IParameterDescription SelectParameterDescriptionWithFallback(IReference reference, WindowHandle* dialogOwner, AtlBjRef* description) {
+	internal static unsafe IParameterDescription SelectParameterDescriptionWithFallback(IReference reference, WindowHandle* dialogOwner, CStringW* description) {
 		try {
 			// Owner window plus description text. Only a missing member is swallowed here; a
 			// failure inside the framework call still propagates.

@@ -881,7 +881,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe NativeXgRef* GetSharedPathNameOffset(NativeXdRef* a) => (NativeXgRef*) (*(long*) a + 32L);
 
-  internal static unsafe AtlBjRef* ReadAtlBj(NativeDwRef* a) => *(AtlBjRef**) a;
+  internal static unsafe CStringW* ReadCStringWPointer(NativeDwRef* a) => *(CStringW**) a;
 
   internal static unsafe CTfw32Doc** ReadCTfw32DocPointer(NativeXiRef* a) => *(CTfw32Doc***) a;
 

@@ -517,7 +517,7 @@ internal partial class Module1
 		return identifier != null && System.Guid.TryParse(identifier.ToString(), out guid);
 	}
 
-	internal unsafe static AtlBjRef* ResolveAtlPointer(NativeDwRef* container, AtlBjRef* value)
+	internal unsafe static CStringW* ResolveAtlPointer(NativeDwRef* container, CStringW* value)
 	{
 		return AssignContainerString(container, value);
 	}
@@ -827,7 +827,7 @@ internal partial class Module1
 		return target;
 	}
 
-	internal unsafe static std.ns* SetNsPath(std.ns* target, std.np tag, AtlBjRef* value)
+	internal unsafe static std.ns* SetNsPath(std.ns* target, std.np tag, CStringW* value)
 	{
 		EmplacePath((std.ny*)target, tag, value);
 		return target;

@@ -268,7 +268,7 @@ internal unsafe partial class Module1
         initialState = defaultState;
     }
 
-    internal static string ReadAtlString(AtlBjRef* str)
+    internal static string ReadAtlString(CStringW* str)
     {
         // Zero length returns string.Empty without touching the buffer, so an empty native string
         // never reaches the string constructor.
@@ -736,7 +736,7 @@ internal unsafe partial class Module1
         *(long*)target = 0L;
     }
 
-    internal static void InitializeVariantStorageFromAtlString(std.VariantStorage* target, std.AtlStringTag* tag, AtlBjRef* value)
+    internal static void InitializeVariantStorageFromAtlString(std.VariantStorage* target, std.AtlStringTag* tag, CStringW* value)
     {
         ConstructVariantStorageFromAtlString(target, *tag, value);
     }
@@ -814,7 +814,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static object BoxString(ValueBoxer* boxer, std.VariantValue* value)
     {
-        return ReadAtlString((AtlBjRef*)value);
+        return ReadAtlString((CStringW*)value);
     }
 
     internal static std.ShortValue* ConstructShortValue(std.ShortValue* target, std.ByteTag tag, short* value)
@@ -871,11 +871,11 @@ internal unsafe partial class Module1
         return target;
     }
 
-    internal static std.StringHolder* ConstructStringHolder(std.StringHolder* target, DescriptionSource tag, AtlBjRef* value)
+    internal static std.StringHolder* ConstructStringHolder(std.StringHolder* target, DescriptionSource tag, CStringW* value)
     {
         // Appends value to whatever the target string already holds, so the target must be
         // initialized beforehand.
-        ConcatStrings((AtlBjRef*)target, value);
+        ConcatStrings((CStringW*)target, value);
         return target;
     }
 

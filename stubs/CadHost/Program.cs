@@ -91,9 +91,9 @@ internal static unsafe class Program
 
     private static bool Flag(List<string> args, string name) => args.Remove(name);
 
-    private static AtlBjRef* NativeString(string value)
+    private static CStringW* NativeString(string value)
     {
-        var str = (AtlBjRef*)Module1.New(8ul);
+        var str = (CStringW*)Module1.New(8ul);
         Module1.SetString(str, value);
         return str;
     }
@@ -447,7 +447,7 @@ internal static unsafe class Program
                 var slot = (TFPDMWorkingCopy*)Module1.New(8ul);
                 *(long*)slot = GCHandle.ToIntPtr(GCHandle.Alloc(copy)).ToInt64();
                 Module1.AddWorkingCopyPathToMix(slot);
-                Console.WriteLine("work mix path: " + Module1.ReadAtlString((AtlBjRef*)Module1.CreateWorkMix()));
+                Console.WriteLine("work mix path: " + Module1.ReadAtlString((CStringW*)Module1.CreateWorkMix()));
                 break;
             default:
                 Console.WriteLine(Usage);

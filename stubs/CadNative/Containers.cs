@@ -153,10 +153,10 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Stores a copy of the string in the container's slot and gives that slot.</summary>
-    internal static AtlBjRef* AssignContainerString(NativeDwRef* container, AtlBjRef* value)
+    internal static CStringW* AssignContainerString(NativeDwRef* container, CStringW* value)
     {
-        SetString((AtlBjRef*)container, ReadAtlString(value));
-        return (AtlBjRef*)container;
+        SetString((CStringW*)container, ReadAtlString(value));
+        return (CStringW*)container;
     }
 
     /// <summary>Reads the int the stream points at; false for a stream with no data.</summary>
@@ -186,9 +186,9 @@ internal unsafe partial class Module1
         *(double*)target = *value;
     }
 
-    internal static void EmplacePath(std.ny* target, std.np tag, AtlBjRef* value)
+    internal static void EmplacePath(std.ny* target, std.np tag, CStringW* value)
     {
-        SetString((AtlBjRef*)target, ReadAtlString(value));
+        SetString((CStringW*)target, ReadAtlString(value));
     }
 
     internal static void InitializeSequence(SequenceHandle* sequence, ComparerTag tag)
@@ -201,10 +201,10 @@ internal unsafe partial class Module1
         *(long*)variant = 0L;
     }
 
-    internal static void ConstructVariantStorageFromAtlString(std.VariantStorage* target, std.AtlStringTag tag, AtlBjRef* value)
+    internal static void ConstructVariantStorageFromAtlString(std.VariantStorage* target, std.AtlStringTag tag, CStringW* value)
     {
         *(long*)target = 0L;
-        SetString((AtlBjRef*)target, ReadAtlString(value));
+        SetString((CStringW*)target, ReadAtlString(value));
     }
 
     internal static void ConstructVariantStorageUShort(std.VariantStorage* target, std.UShortTag tag, ushort* value)

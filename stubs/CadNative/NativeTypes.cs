@@ -37,7 +37,7 @@ internal struct NomenclatureDataStruct
 {
     internal _GUID m_guid;
     internal double m_amount;
-    internal ATL.AtlBjRef m_file;
+    internal ATL.CStringW m_file;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]

@@ -1,5 +1,5 @@
 /*
- * Stand-in for ATL's wide strings. One layout serves AtlBjRef, NativeStringW and SharedPathName: an
+ * Stand-in for ATL's wide strings. One layout serves CStringW, NativeStringW and SharedPathName: an
  * eight-byte slot holding a pointer to zero-terminated UTF-16 characters, or null for the empty
  * string. The characters sit in a block from the C heap that starts 8 bytes before them with the
  * 32-bit character count.
@@ -27,7 +27,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Sets the slot to a copy of value, releasing what it held.</summary>
-    internal static void SetString(AtlBjRef* str, string value)
+    internal static void SetString(CStringW* str, string value)
     {
         ReleaseString(str);
         if (!string.IsNullOrEmpty(value))
@@ -43,18 +43,18 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void ConcatStrings(AtlBjRef* target, AtlBjRef* value)
+    internal static void ConcatStrings(CStringW* target, CStringW* value)
     {
         SetString(target, ReadAtlString(target) + ReadAtlString(value));
     }
 
     /// <summary>Ordinal comparison of the string with zero-terminated characters.</summary>
-    internal static int CompareNativeStrings(AtlBjRef* str, char* other)
+    internal static int CompareNativeStrings(CStringW* str, char* other)
     {
         return string.CompareOrdinal(ReadAtlString(str), new string(other));
     }
 
-    internal static void ReleaseString(AtlBjRef* str)
+    internal static void ReleaseString(CStringW* str)
     {
         NativeStringW* native = (NativeStringW*)str;
         if (native->m_pData != null)
@@ -66,12 +66,12 @@ internal unsafe partial class Module1
 
     internal static void AssignSharedPath(SharedPathName* target, SharedPathName* source)
     {
-        SetString((AtlBjRef*)target, ReadAtlString((AtlBjRef*)source));
+        SetString((CStringW*)target, ReadAtlString((CStringW*)source));
     }
 
     /// <summary>The target path becomes the source path taken relative to it.</summary>
     internal static void CombineSharedPaths(SharedPathName* target, SharedPathName* path)
     {
-        SetString((AtlBjRef*)target, System.IO.Path.Combine(ReadAtlString((AtlBjRef*)target), ReadAtlString((AtlBjRef*)path)));
+        SetString((CStringW*)target, System.IO.Path.Combine(ReadAtlString((CStringW*)target), ReadAtlString((CStringW*)path)));
     }
 }

@@ -18,9 +18,9 @@ public unsafe class NativeGlueTests
         return proxy;
     }
 
-    private static AtlBjRef Str(string value)
+    private static CStringW Str(string value)
     {
-        AtlBjRef str = default;
+        CStringW str = default;
         Module1.SetString(&str, value);
         return str;
     }
@@ -130,7 +130,7 @@ public unsafe class NativeGlueTests
     [Fact]
     public void WideStringsAndValues()
     {
-        AtlBjRef a = Str("Bolt"), b = Str("Bolt"), c = Str("M8"), empty = default;
+        CStringW a = Str("Bolt"), b = Str("Bolt"), c = Str("M8"), empty = default;
         Assert.Equal("Bolt", Module1.ReadAtlString(&a));
         Assert.Equal("", Module1.ReadAtlString(&empty));
         Assert.True(Module1.AreNativeStringsEqual(&a, &b));

@@ -110,12 +110,12 @@ public unsafe class NomenclatureTests
         *(long*)&slot = GCHandle.ToIntPtr(GCHandle.Alloc(nomenclature)).ToInt64();
         foreach (var (name, expected) in new[] { ("Alt", 2), ("", 1), ("Nothing", 1) })
         {
-            AtlBjRef str = default;
+            CStringW str = default;
             Module1.SetString(&str, name);
             Assert.Same(nomenclature.Profiles[expected], Module1.FindProfileByName(&slot, &str));
         }
         Assert.True(Module1.UsesSimplifiedRepresentations(nomenclature.Profiles[2]));
-        AtlBjRef any = default;
+        CStringW any = default;
         Assert.Null(Module1.FindTfProfile(nomenclature.Profiles.Take(1).ToList(), &any));
         GCHandle.FromIntPtr(new IntPtr(*(long*)&slot)).Free();
     }

@@ -37,7 +37,7 @@ public unsafe class RepositoryTests
         TFPDMWorkingCopy slot;
         *(long*)&slot = GCHandle.ToIntPtr(GCHandle.Alloc(gearbox)).ToInt64();
         Module1.AddWorkingCopyPathToMix(&slot);
-        Assert.Equal(gearbox.FullFilePath, Module1.ReadAtlString((ATL.AtlBjRef*)Module1.CreateWorkMix()));
+        Assert.Equal(gearbox.FullFilePath, Module1.ReadAtlString((ATL.CStringW*)Module1.CreateWorkMix()));
     }
 
     [Fact]
@@ -176,7 +176,7 @@ public unsafe class RepositoryTests
     private static NativePath NativePathOf(string text)
     {
         NativePath path = default;
-        Module1.SetString((ATL.AtlBjRef*)&path, text);
+        Module1.SetString((ATL.CStringW*)&path, text);
         return path;
     }
 }

@@ -96,7 +96,7 @@ public unsafe class SelectionTests
     [Fact]
     public void ParameterChainsFallBackStepByStep()
     {
-        var description = (AtlBjRef*)Module1.New(8ul);
+        var description = (CStringW*)Module1.New(8ul);
         Module1.SetString(description, "Bolt");
         var expected = new[] { "owner+Bolt", "Bolt", "owner", "bare" };
         for (int missing = 0; missing < 4; missing++)

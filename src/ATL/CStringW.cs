@@ -6,11 +6,11 @@ namespace ATL
 {
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
     [System.Runtime.CompilerServices.NativeCppClass]
-    internal struct AtlBjRef
+    internal struct CStringW
     {
         private unsafe void* m_pData;
 
-        public static unsafe void ReleaseNative(AtlBjRef* reference)
+        public static unsafe void ReleaseNative(CStringW* reference)
         {
             Module1.ReleaseString(reference);
         }
