@@ -41,7 +41,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe NativeHandleA* AllocHandle(NativeHandleA* a) {
+    internal static unsafe PropertyInfoHandle* AllocHandle(PropertyInfoHandle* a) {
         IntPtr a1 = (IntPtr)GCHandle.Alloc((object)null);
         *(long*)a = (long)a1;
         return a;

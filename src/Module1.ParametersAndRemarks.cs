@@ -318,7 +318,7 @@ internal partial class Module1 {
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe IPublicationService GetPublicationService(NativeHandleSo* a) {
+	internal static unsafe IPublicationService GetPublicationService(PublicationServiceHandle* a) {
 		var value = new IntPtr(*(long*)a);
 		var target = (GCHandle)value;
 		return (IPublicationService)target.Target;
@@ -618,14 +618,14 @@ internal partial class Module1 {
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe IRemarksReference GetRemarksReference(NativeHandleTe* a) {
+	internal static unsafe IRemarksReference GetRemarksReference(RemarksReferenceHandle* a) {
 		var value = new IntPtr(*(long*)a);
 		var target = (GCHandle)value;
 		return (IRemarksReference)target.Target;
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe IRemarksReference GetRemarksReferenceAlt(NativeHandleTe* a) {
+	internal static unsafe IRemarksReference GetRemarksReferenceAlt(RemarksReferenceHandle* a) {
 		var value = new IntPtr(*(long*)a);
 		var target = (GCHandle)value;
 		return (IRemarksReference)target.Target;

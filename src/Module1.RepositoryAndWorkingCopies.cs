@@ -417,7 +417,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreeGcHandle(NativeHandleKg* a)
+  internal static unsafe void FreeGcHandle(CommonUiProviderHandle* a)
   {
     IntPtr zero = new IntPtr(*(long*) a);
     ((GCHandle) zero).Free();
@@ -426,7 +426,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreeGcHandle(NativeHandleTe* a)
+  internal static unsafe void FreeGcHandle(RemarksReferenceHandle* a)
   {
     IntPtr zero = new IntPtr(*(long*) a);
     ((GCHandle) zero).Free();
@@ -435,7 +435,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreeGcHandle(NativeHandleSo* a)
+  internal static unsafe void FreeGcHandle(PublicationServiceHandle* a)
   {
     IntPtr zero = new IntPtr(*(long*) a);
     ((GCHandle) zero).Free();
@@ -444,7 +444,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void FreeGcHandle(NativeHandleIu* a)
+  internal static unsafe void FreeGcHandle(CodeMacroProxyHandle* a)
   {
     IntPtr zero = new IntPtr(*(long*) a);
     ((GCHandle) zero).Free();

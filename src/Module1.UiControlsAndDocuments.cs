@@ -1008,7 +1008,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static System.Reflection.PropertyInfo GetPropertyInfo(NativeHandleA* handle)
+	internal unsafe static System.Reflection.PropertyInfo GetPropertyInfo(PropertyInfoHandle* handle)
 	{
 		System.IntPtr intPtr = new System.IntPtr(*(long*)handle);
 		return (System.Reflection.PropertyInfo)((System.Runtime.InteropServices.GCHandle)intPtr).Target;
@@ -1019,7 +1019,7 @@ internal partial class Module1
 	/// </summary>
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static NativeHandleA* SetPropertyInfo(NativeHandleA* handle, System.Reflection.PropertyInfo target)
+	internal unsafe static PropertyInfoHandle* SetPropertyInfo(PropertyInfoHandle* handle, System.Reflection.PropertyInfo target)
 	{
 		System.IntPtr intPtr = new System.IntPtr(*(long*)handle);
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;
@@ -1029,7 +1029,7 @@ internal partial class Module1
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void FreePropertyInfoHandle(NativeHandleA* handle)
+	internal unsafe static void FreePropertyInfoHandle(PropertyInfoHandle* handle)
 	{
 		System.IntPtr intPtr = new System.IntPtr(*(long*)handle);
 		System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)intPtr;

@@ -706,14 +706,14 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static TFlex.PdmFramework.Macros.ICodeMacroProxy GetCodeMacroProxy(NativeHandleIu* handleSlot)
+    internal static TFlex.PdmFramework.Macros.ICodeMacroProxy GetCodeMacroProxy(CodeMacroProxyHandle* handleSlot)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)handleSlot));
         return (TFlex.PdmFramework.Macros.ICodeMacroProxy)handle.Target;
     }
 
     [SecuritySafeCritical]
-    internal static TFlex.PdmFramework.Macros.ICodeMacroProxy ReadCodeMacroProxy(NativeHandleIu* handleSlot)
+    internal static TFlex.PdmFramework.Macros.ICodeMacroProxy ReadCodeMacroProxy(CodeMacroProxyHandle* handleSlot)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)handleSlot));
         return (TFlex.PdmFramework.Macros.ICodeMacroProxy)handle.Target;
@@ -981,14 +981,14 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static TFlex.PdmFramework.UiControls.ICommonUiProvider GetCommonUiProvider(NativeHandleKg* handleSlot)
+    internal static TFlex.PdmFramework.UiControls.ICommonUiProvider GetCommonUiProvider(CommonUiProviderHandle* handleSlot)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)handleSlot));
         return (TFlex.PdmFramework.UiControls.ICommonUiProvider)handle.Target;
     }
 
     [SecuritySafeCritical]
-    internal static TFlex.PdmFramework.UiControls.ICommonUiProvider ReadCommonUiProvider(NativeHandleKg* handleSlot)
+    internal static TFlex.PdmFramework.UiControls.ICommonUiProvider ReadCommonUiProvider(CommonUiProviderHandle* handleSlot)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)handleSlot));
         return (TFlex.PdmFramework.UiControls.ICommonUiProvider)handle.Target;

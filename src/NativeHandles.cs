@@ -139,23 +139,23 @@ internal struct MethodInfoHandle { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeHandleA { }
+internal struct PropertyInfoHandle { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeHandleIu { }
+internal struct CodeMacroProxyHandle { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeHandleKg { }
+internal struct CommonUiProviderHandle { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeHandleSo { }
+internal struct PublicationServiceHandle { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeHandleTe { }
+internal struct RemarksReferenceHandle { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
