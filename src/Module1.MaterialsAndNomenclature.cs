@@ -478,7 +478,7 @@ internal unsafe partial class Module1
         return null;
     }
 
-    internal static unsafe void ApplyObjectData(TFPDMNomenclatureObjectData* a, PdmRecord61* workingCopy) {
+    internal static unsafe void ApplyObjectData(TFPDMNomenclatureObjectData* a, WorkingCopyPointerTarget* workingCopy) {
     }
 
     /// <summary>
@@ -526,7 +526,7 @@ internal unsafe partial class Module1
     /// Reinterprets the first eight bytes as a native proxy pointer without changing ownership; an
     /// empty record yields null.
     /// </summary>
-    internal static unsafe TFPDMWorkingCopyProxy* GetWorkingCopyProxy(PdmRecord61* a) {
+    internal static unsafe TFPDMWorkingCopyProxy* GetWorkingCopyProxy(WorkingCopyPointerTarget* a) {
         return (TFPDMWorkingCopyProxy*)*(long*)a;
     }
 
@@ -535,7 +535,7 @@ internal unsafe partial class Module1
     /// the opposite result.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsWorkingCopyEmpty(PdmRecord61* a) {
+    internal static unsafe bool IsWorkingCopyEmpty(WorkingCopyPointerTarget* a) {
         return *(long*)a == 0;
     }
 

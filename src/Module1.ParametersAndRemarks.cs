@@ -65,7 +65,7 @@ internal partial class Module1 {
 	/// Zero means the slot owns nothing. Only a nonzero proxy is destroyed. The slot itself is not
 	/// cleared here, so the caller must not release it twice.
 	/// </summary>
-	internal static unsafe void ReleaseNativeHandle(PdmRecord39* a) {
+	internal static unsafe void ReleaseNativeHandle(RevisionLevelItemPointer* a) {
 		var value = (ulong)(*(long*)a);
 		if (value != 0uL) {
 			DestroyProxy((TFPDMProxy*)value);
@@ -108,7 +108,7 @@ internal partial class Module1 {
 	/// That leaves exactly one owner to destroy it. The destination's previous value is overwritten
 	/// without being destroyed.
 	/// </summary>
-	internal static unsafe void MoveHandle(PdmRecord40* _Obj, PdmRecord39* a) {
+	internal static unsafe void MoveHandle(RevisionLevelItemPointerTarget* _Obj, RevisionLevelItemPointer* a) {
 		var pointer = (TFPDMRevisionLevelItem*)(*(long*)a);
 		*(long*)a = 0L;
 		*(long*)_Obj = (long)pointer;
@@ -610,7 +610,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe void ReleaseRemarkStatusHandle(PdmRecord28* a) {
+	internal static unsafe void ReleaseRemarkStatusHandle(RemarkStatusEventPointer* a) {
 		var value = (ulong)(*(long*)a);
 		if (value != 0uL) {
 			DestroyProxy((TFPDMProxy*)value);
@@ -691,7 +691,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// Ownership transfer for the status event. The destination's old value is not destroyed.
 	/// </summary>
-	internal static unsafe void MoveRemarkStatusEvent(PdmRecord29* _Obj, PdmRecord28* a) {
+	internal static unsafe void MoveRemarkStatusEvent(RemarkStatusEventPointerTarget* _Obj, RemarkStatusEventPointer* a) {
 		var pointer = (TFPDMRemarkStatusEvent*)(*(long*)a);
 		*(long*)a = 0L;
 		*(long*)_Obj = (long)pointer;

@@ -509,7 +509,7 @@ internal partial class Module1
     return (IPDMTable) ((GCHandle) zero).Target;
   }
 
-  internal static unsafe PdmRecord49* MoveTechReqPointer(PdmRecord49* a, PdmRecord48* other)
+  internal static unsafe TechReqObjectPointerTarget* MoveTechReqPointer(TechReqObjectPointerTarget* a, TechReqObjectPointer* other)
   {
     // Unlike the plain moves, this move first destroys the proxy that a currently holds, then
     // takes other's pointer and clears other. Passing the same record as both arguments would
@@ -526,7 +526,7 @@ internal partial class Module1
   internal static unsafe TFPDMWorkObjectItemProxy* ReadWorkObjectItemProxy(WorkObjectItemProxyHandle* a) => *(TFPDMWorkObjectItemProxy**) a;
 
   [SpecialName]
-  internal static unsafe PdmRecord49* CopyNativeReference(PdmRecord49* a, PdmRecord49* other)
+  internal static unsafe TechReqObjectPointerTarget* CopyNativeReference(TechReqObjectPointerTarget* a, TechReqObjectPointerTarget* other)
   {
     // The destination gets the same pointer as the source, and AddProxyReference is then called on
     // that pointer. A zero pointer is copied through without any call.
@@ -537,7 +537,7 @@ internal partial class Module1
     return a;
   }
 
-  internal static unsafe void ReleaseNativeBuffer(PdmRecord49* a)
+  internal static unsafe void ReleaseNativeBuffer(TechReqObjectPointerTarget* a)
   {
     ulong pointer = (ulong) *(long*) a;
     if (pointer == 0UL)
@@ -545,7 +545,7 @@ internal partial class Module1
     DestroyProxy((TFPDMProxy*) pointer);
   }
 
-  internal static unsafe void ReleaseNativeBuffer(PdmRecord48* a)
+  internal static unsafe void ReleaseNativeBuffer(TechReqObjectPointer* a)
   {
     ulong pointer = (ulong) *(long*) a;
     if (pointer == 0UL)
@@ -602,7 +602,7 @@ internal partial class Module1
     return 2305843009213693951UL;
   }
 
-  internal static unsafe void MoveTechReqHandle(PdmRecord49* _Obj, PdmRecord48* a)
+  internal static unsafe void MoveTechReqHandle(TechReqObjectPointerTarget* _Obj, TechReqObjectPointer* a)
   {
     TFPDMTechReqObject* tfpdmTechReqObjectPtr = *(TFPDMTechReqObject**) a;
     *(long*) a = 0L;
@@ -865,7 +865,7 @@ internal partial class Module1
   internal static unsafe bool IsNullDesktopProxy(DesktopProxySlot* a) => *(long*) a == 0L;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool IsNotNullPointer(PdmRecord61* a) => *(long*) a != 0L;
+  internal static unsafe bool IsNotNullPointer(WorkingCopyPointerTarget* a) => *(long*) a != 0L;
 
   internal static unsafe void ReleaseNativeBuffer(PdmRecord54* a)
   {

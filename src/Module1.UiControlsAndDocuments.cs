@@ -298,7 +298,7 @@ internal partial class Module1
 	/// Ownership transfer as in MoveCommonUiControlInfoPointer: source is cleared first,
 	/// destination then holds the only copy.
 	/// </summary>
-	internal unsafe static void MoveWorkingCopyPointer(PdmRecord61* destination, PdmRecord60* source)
+	internal unsafe static void MoveWorkingCopyPointer(WorkingCopyPointerTarget* destination, WorkingCopyPointer* source)
 	{
 		TFPDMWorkingCopy* pointer = (TFPDMWorkingCopy*)(*(long*)source);
 		*(long*)source = 0L;
@@ -719,7 +719,7 @@ internal partial class Module1
 		CloneNomenclatureData(data);
 	}
 
-	internal unsafe static void MoveRelatedParameterPointer(PdmRecord25* destination, PdmRecord24* source)
+	internal unsafe static void MoveRelatedParameterPointer(RelatedParameterPointerTarget* destination, RelatedParameterPointer* source)
 	{
 		TFPDMRelatedParameter* pointer = (TFPDMRelatedParameter*)(*(long*)source);
 		*(long*)source = 0L;
@@ -756,7 +756,7 @@ internal partial class Module1
 	/// A zero slot is skipped, so calling this on an empty or already cleared slot does nothing.
 	/// The slot itself is not zeroed afterwards.
 	/// </summary>
-	internal unsafe static void FreeNwHandle(PdmRecord32* handle)
+	internal unsafe static void FreeRepExportOptionPointer(RepExportOptionPointer* handle)
 	{
 		ulong pointer = (ulong)(*(long*)handle);
 		if (pointer != 0L)
@@ -833,7 +833,7 @@ internal partial class Module1
 		return target;
 	}
 
-	internal unsafe static void MoveRepExportOptionPointer(PdmRecord33* destination, PdmRecord32* source)
+	internal unsafe static void MoveRepExportOptionPointer(RepExportOptionPointerTarget* destination, RepExportOptionPointer* source)
 	{
 		TFPDMRepExportOption* pointer = (TFPDMRepExportOption*)(*(long*)source);
 		*(long*)source = 0L;

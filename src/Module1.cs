@@ -143,7 +143,7 @@ internal unsafe partial class Module1
         return serviceSet;
     }
 
-    internal static TFPDMServicesProxy* GetServicesProxy(PdmRecord45* record)
+    internal static TFPDMServicesProxy* GetServicesProxy(ServicesProxyPointer* record)
     {
         return (TFPDMServicesProxy*)(*(long*)record);
     }

@@ -207,11 +207,11 @@ internal struct PdmRecord16 { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord24 { }
+internal struct RelatedParameterPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord25 { }
+internal struct RelatedParameterPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -223,11 +223,11 @@ internal struct PdmRecord27 { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord28 { }
+internal struct RemarkStatusEventPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord29 { }
+internal struct RemarkStatusEventPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -239,11 +239,11 @@ internal struct PdmRecord31 { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord32 { }
+internal struct RepExportOptionPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord33 { }
+internal struct RepExportOptionPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -259,23 +259,23 @@ internal struct PdmRecord37 { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord39 { }
+internal struct RevisionLevelItemPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord40 { }
+internal struct RevisionLevelItemPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord45 { }
+internal struct ServicesProxyPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord48 { }
+internal struct TechReqObjectPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord49 { }
+internal struct TechReqObjectPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -291,11 +291,11 @@ internal struct PdmRecord54 { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord60 { }
+internal struct WorkingCopyPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord61 { }
+internal struct WorkingCopyPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]

@@ -77,7 +77,7 @@ public unsafe class NativeGlueTests
         AssemblyTreeProxyHandle.Release(&second);
         AssemblyTreeProxyHandle.Release(&moved);
 
-        PdmRecord49 record, other, empty = default;
+        TechReqObjectPointerTarget record, other, empty = default;
         *(TFPDMProxy**)&record = proxy = NewProxy();
         Module1.CopyNativeReference(&other, &record);
         Assert.Equal(1L, proxy->m_extraReferences);
