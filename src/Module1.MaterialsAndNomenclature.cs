@@ -637,7 +637,7 @@ internal unsafe partial class Module1
     /// Moves a native profile pointer: the source slot is cleared after its value is read, so only
     /// _Obj holds it afterwards.
     /// </summary>
-    internal static unsafe void MoveParametersRelationsHandle(ParametersRelationsHandle* _Obj, PdmRecord15* a) {
+    internal static unsafe void MoveParametersRelationsHandle(ParametersRelationsHandle* _Obj, ParametersRelationsProfilePointer* a) {
         TFPDMParametersRelationsProfile* a1 = (TFPDMParametersRelationsProfile*)*(long*)a;
         *(long*)a = 0;
         *(long*)_Obj = (long)a1;

@@ -585,7 +585,7 @@ internal partial class Module1 {
 	/// over. This keeps the old remark from leaking. The source is zeroed so only the destination
 	/// owns the new one.
 	/// </summary>
-	internal static unsafe PdmRecord27* MoveRemarkHandle(PdmRecord27* a, PdmRecord26* other) {
+	internal static unsafe RemarkPointerTarget* MoveRemarkHandle(RemarkPointerTarget* a, RemarkPointer* other) {
 		var value = (ulong)(*(long*)a);
 		if (value != 0uL) {
 			DestroyProxy((TFPDMProxy*)value);
@@ -596,14 +596,14 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal static unsafe void ReleaseRemarkHandle(PdmRecord27* a) {
+	internal static unsafe void ReleaseRemarkHandle(RemarkPointerTarget* a) {
 		var value = (ulong)(*(long*)a);
 		if (value != 0uL) {
 			DestroyProxy((TFPDMProxy*)value);
 		}
 	}
 
-	internal static unsafe void ReleaseRemarkListHandle(PdmRecord26* a) {
+	internal static unsafe void ReleaseRemarkPointer(RemarkPointer* a) {
 		var value = (ulong)(*(long*)a);
 		if (value != 0uL) {
 			DestroyProxy((TFPDMProxy*)value);
@@ -680,9 +680,9 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// Ownership moves from the list slot to the remark slot, and the source is cleared.
+	/// Ownership moves from the source slot to the destination slot, and the source is cleared.
 	/// </summary>
-	internal static unsafe void MoveRemarkList(PdmRecord27* _Obj, PdmRecord26* a) {
+	internal static unsafe void MoveRemarkPointer(RemarkPointerTarget* _Obj, RemarkPointer* a) {
 		var pointer = (TFPDMRemark*)(*(long*)a);
 		*(long*)a = 0L;
 		*(long*)_Obj = (long)pointer;

@@ -85,7 +85,7 @@ internal partial class Module1
     return 2305843009213693951UL;
   }
 
-  internal static unsafe void MoveRepositoryFolderPointer(PdmRecord36* _Obj, PdmRecord35* a)
+  internal static unsafe void MoveRepositoryFolderPointer(RepositoryFolderPointerTarget* _Obj, RepositoryFolderPointer* a)
   {
     // This is a move: the source slot is cleared before the destination takes the pointer, so only
     // one slot ever owns it. The destination's previous pointer is overwritten and is not
@@ -188,7 +188,7 @@ internal partial class Module1
     *(long*) a = 0L;
   }
 
-  internal static unsafe void MoveRepositoryFolderHandle(PdmRecord37* _Obj, PdmRecord35* a)
+  internal static unsafe void MoveRepositoryFolderHandle(PdmRecord37* _Obj, RepositoryFolderPointer* a)
   {
     TFPDMRepositoryFolder* tfpdmRepositoryFolderPtr = *(TFPDMRepositoryFolder**) a;
     *(long*) a = 0L;

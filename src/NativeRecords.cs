@@ -199,7 +199,7 @@ internal struct PdmRecord14 { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord15 { }
+internal struct ParametersRelationsProfilePointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -215,11 +215,11 @@ internal struct RelatedParameterPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord26 { }
+internal struct RemarkPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord27 { }
+internal struct RemarkPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -247,11 +247,11 @@ internal struct RepExportOptionPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord35 { }
+internal struct RepositoryFolderPointer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct PdmRecord36 { }
+internal struct RepositoryFolderPointerTarget { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
