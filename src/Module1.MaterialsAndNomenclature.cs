@@ -678,7 +678,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Reads the first eight bytes as a raw byte pointer; the buffer keeps ownership of the memory.
     /// </summary>
-    internal static unsafe byte* GetBkPointer(BkBuffer* a) {
+    internal static unsafe byte* GetByteBufferPointer(ByteBuffer* a) {
         return (byte*)*(long*)a;
     }
 

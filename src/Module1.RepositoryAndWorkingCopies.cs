@@ -847,13 +847,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool IsTransformationMapEnabled(TransformationMapParameter* a) => true;
 
-  internal static unsafe NativeQmMatrix* AssignMatrix4d(NativeQmMatrix* a, TFM.SSE.Matrix4d* _Right)
+  internal static unsafe Matrix4dSlot* AssignMatrix4d(Matrix4dSlot* a, TFM.SSE.Matrix4d* _Right)
   {
     Module1.SetTransformMatrix((NativeXkBase*) a, _Right);
     return a;
   }
 
-  internal static unsafe SharedPathName* CastSharedPathName(NativeXgRef* _Pr) => (SharedPathName*) _Pr;
+  internal static unsafe SharedPathName* CastSharedPathName(SharedPathNameRef* _Pr) => (SharedPathName*) _Pr;
 
   internal static unsafe TFPDMDesktopProxy* ReadDesktopProxy(DesktopProxySlot* a) => *(TFPDMDesktopProxy**) a;
 
@@ -879,15 +879,15 @@ internal partial class Module1
   /// The shared path name sits 32 bytes past the address stored in the slot. The slot must hold a
   /// valid pointer, because a zero slot would give address 32.
   /// </summary>
-  internal static unsafe NativeXgRef* GetSharedPathNameOffset(NativeXdRef* a) => (NativeXgRef*) (*(long*) a + 32L);
+  internal static unsafe SharedPathNameRef* GetSharedPathNameOffset(NativeXdRef* a) => (SharedPathNameRef*) (*(long*) a + 32L);
 
-  internal static unsafe CStringW* ReadCStringWPointer(NativeDwRef* a) => *(CStringW**) a;
+  internal static unsafe CStringW* ReadCStringWPointer(CStringWList* a) => *(CStringW**) a;
 
-  internal static unsafe CTfw32Doc** ReadCTfw32DocPointer(NativeXiRef* a) => *(CTfw32Doc***) a;
+  internal static unsafe CTfw32Doc** ReadCTfw32DocPointer(DocumentPointerList* a) => *(CTfw32Doc***) a;
 
-  internal static unsafe void DestroyXiStorage(NativeXiRef* a)
+  internal static unsafe void DestroyDocumentPointerList(DocumentPointerList* a)
   {
-    Module1.ReleaseXiStorage(a);
+    Module1.ReleaseDocumentPointerList(a);
   }
 
   [SecuritySafeCritical]

@@ -517,7 +517,7 @@ internal partial class Module1
 		return identifier != null && System.Guid.TryParse(identifier.ToString(), out guid);
 	}
 
-	internal unsafe static CStringW* ResolveAtlPointer(NativeDwRef* container, CStringW* value)
+	internal unsafe static CStringW* ResolveAtlPointer(CStringWList* container, CStringW* value)
 	{
 		return AssignContainerString(container, value);
 	}
@@ -694,7 +694,7 @@ internal partial class Module1
 		*(long*)handle = 0L;
 	}
 
-	internal unsafe static ulong GetDwMaxSize(NativeDwRef* list)
+	internal unsafe static ulong GetCStringWListMaxSize(CStringWList* list)
 	{
 		return 2305843009213693951uL;
 	}

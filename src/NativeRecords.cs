@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct BkBuffer { }
+internal struct ByteBuffer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -87,7 +87,7 @@ internal struct ExplorerControlProxy { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeDwRef { }
+internal struct CStringWList { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -111,7 +111,7 @@ internal struct NativePath { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeQmMatrix { }
+internal struct Matrix4dSlot { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -135,11 +135,11 @@ internal struct NativeXdRef { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeXgRef { }
+internal struct SharedPathNameRef { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeXiRef { }
+internal struct DocumentPointerList { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]

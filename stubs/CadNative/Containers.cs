@@ -92,7 +92,7 @@ internal unsafe partial class Module1
         FreeOwnedBlock(container);
     }
 
-    internal static void ReleaseXiStorage(NativeXiRef* container)
+    internal static void ReleaseDocumentPointerList(DocumentPointerList* container)
     {
         FreeOwnedBlock(container);
     }
@@ -153,7 +153,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Stores a copy of the string in the container's slot and gives that slot.</summary>
-    internal static CStringW* AssignContainerString(NativeDwRef* container, CStringW* value)
+    internal static CStringW* AssignContainerString(CStringWList* container, CStringW* value)
     {
         SetString((CStringW*)container, ReadAtlString(value));
         return (CStringW*)container;
