@@ -108,20 +108,17 @@ internal partial class Module1
       return;
     // Severity is checked before the exception text and the message are built, so a disabled level
     // costs no formatting. The output has the form "<formatted message>: <exception text>".
-    string str2 = e.ToString();
-    string str3 = ": ";
-    string str4 = string.Concat(string.Format(format, arg), str3);
-    TFLog_ForceWrite(severity, str4 + str2);
+    TFLog_ForceWrite(severity, string.Format(format, arg) + ": " + e.ToString());
   }
 
   internal static void LogPdmInteractionException(Exception Exception)
   {
-    Module1.TFLog(TFLogSeverity.Error, Exception, "Caught an exception during interaction with PDM");
+    TFLog(TFLogSeverity.Error, Exception, "Caught an exception during interaction with PDM");
   }
 
   internal static void LogPdmFileRepositoryException(RepositoryException Exception)
   {
-    Module1.TFLog(TFLogSeverity.Error, (Exception) Exception, "Caught an exception during interaction with PDM file repository");
+    TFLog(TFLogSeverity.Error, Exception, "Caught an exception during interaction with PDM file repository");
   }
 
   [SecuritySafeCritical]
@@ -155,10 +152,9 @@ internal partial class Module1
       // logging can never stop the synchronization that follows.
       try
       {
-        string str1;
         string path = folder.GetLocation().Path;
-        str1 = recursive ? "Synchronizing PDM folder \"{0}\" and its descendants..." : "Synchronizing PDM folder \"{0}\"...";
-        Module1.TFLogF(TFLogSeverity.Trace, str1, (object) path);
+        string format = recursive ? "Synchronizing PDM folder \"{0}\" and its descendants..." : "Synchronizing PDM folder \"{0}\"...";
+        TFLogF(TFLogSeverity.Trace, format, path);
       }
       catch (Exception)
       {
@@ -306,8 +302,7 @@ internal partial class Module1
   {
     // The native window handle pointer is passed through as the owner value. It is not
     // dereferenced here.
-    IntPtr zero = new IntPtr((void*) hwndParent);
-    return services.SelectDataTable(zero, description);
+    return services.SelectDataTable(new IntPtr(hwndParent), description);
   }
 
   internal static unsafe IPDMTable SelectDataTableOrFallback(
@@ -320,7 +315,7 @@ internal partial class Module1
       // Owner-aware overload first. If that member is not present in the loaded framework,
       // MemberAccessException, including MissingMethodException, falls through to the overload
       // without a parent window. Other exceptions still propagate.
-      return Module1.SelectDataTableWithOwner(services, hwndParent, description);
+      return SelectDataTableWithOwner(services, hwndParent, description);
     }
     catch (MemberAccessException)
     {
@@ -330,8 +325,7 @@ internal partial class Module1
 
   internal static unsafe void ShowReferenceWindow(IServiceSet services, WindowHandle* hwndParent, string description)
   {
-    IntPtr zero = new IntPtr((void*) hwndParent);
-    services.ShowReferenceInNewWindow(zero, description);
+    services.ShowReferenceInNewWindow(new IntPtr(hwndParent), description);
   }
 
   internal static unsafe void ShowReferenceWindowOrFallback(IServiceSet services, WindowHandle* hwndParent, string description)
@@ -340,7 +334,7 @@ internal partial class Module1
     {
       // Same fallback as the table selection: the reference window opens without an owner when the
       // owner-aware member cannot be reached.
-      Module1.ShowReferenceWindow(services, hwndParent, description);
+      ShowReferenceWindow(services, hwndParent, description);
       return;
     }
     catch (MemberAccessException)
@@ -594,7 +588,7 @@ internal partial class Module1
 
   internal static unsafe void DestroyVyStorage(NativeVyBuffer* a)
   {
-    Module1.ReleaseVyStorage(a);
+    ReleaseVyStorage(a);
   }
 
   internal static unsafe ulong VyMaxSize(NativeVyBuffer* a)
@@ -616,7 +610,7 @@ internal partial class Module1
 
   internal static unsafe void SetOpenningContextReadOnly(TFPDMOpenningContext* native, OpenningContext @managed)
   {
-    Module1.SetOpeningContextFlag(native, @managed.ReadOnly);
+    SetOpeningContextFlag(native, @managed.ReadOnly);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
@@ -631,19 +625,17 @@ internal partial class Module1
   internal static unsafe void SetSaveOwner(WorkingCopySaveParameters parameters, WindowHandle* dialogOwner)
   {
     // The owner is taken from the pointer value itself. A null pointer gives IntPtr.Zero.
-    IntPtr zero = new IntPtr((void*) dialogOwner);
-    parameters.Owner = zero;
+    parameters.Owner = new IntPtr(dialogOwner);
   }
 
   internal static ICollection<string> GetTfrFilesForWorkingCopy(IWorkingCopy workingCopy)
   {
-    string str1;
     string fullFilePath = workingCopy.FullFilePath;
     // The message is formatted only when Information logging is enabled. The file list is returned
     // either way.
-    str1 = "Retrieving TFR files for PDM file \"{0}\"...";
-    if (Module1.TFLog_IsSeverityEnabled(TFLogSeverity.Information))
-      Module1.TFLog_ForceWrite(TFLogSeverity.Information, string.Format(str1, (object) fullFilePath));
+    if (TFLog_IsSeverityEnabled(TFLogSeverity.Information))
+      TFLog_ForceWrite(TFLogSeverity.Information, string.Format("Retrieving TFR files for PDM file \"{0}\"...",
+        fullFilePath));
     return workingCopy.GetTfrFiles();
   }
 
@@ -654,34 +646,14 @@ internal partial class Module1
   /// </summary>
   internal static void InitializeCapabilityFlags()
   {
-    Type[] types = new Type[2];
-    Type type1 = typeof (bool);
-    types[0] = type1;
-    Type type2 = typeof (bool);
-    types[1] = type2;
     // Asks for the CopyIfNeed(bool, bool) overload only. A method of the same name with other
     // parameter types, or returning something other than bool, leaves CanCopyIfNeed false.
-    MethodInfo method1 = typeof (IWorkingCopy).GetMethod("CopyIfNeed", types);
-    int num1 = 0;
-    if ((object) method1 != null)
-    {
-      Type type3 = typeof (bool);
-      if (method1.ReturnType == type3)
-        num1 = 1;
-    }
-    Module1.CanCopyIfNeed = num1 != 0;
-    Type[] empty = Type.EmptyTypes;
+    MethodInfo method1 = typeof (IWorkingCopy).GetMethod("CopyIfNeed", new[] { typeof (bool), typeof (bool) });
+    CanCopyIfNeed = method1 != null && method1.ReturnType == typeof (bool);
     // Type.EmptyTypes selects the parameterless GetTfrFiles. Its return type must be exactly
     // ICollection<string>; a derived or other collection type does not count.
-    MethodInfo method2 = typeof (IWorkingCopy).GetMethod("GetTfrFiles", empty);
-    int num2 = 0;
-    if ((object) method2 != null)
-    {
-      Type type = typeof (ICollection<string>);
-      if (method2.ReturnType == type)
-        num2 = 1;
-    }
-    Module1.CanGetTfrFiles = num2 != 0;
+    MethodInfo method2 = typeof (IWorkingCopy).GetMethod("GetTfrFiles", Type.EmptyTypes);
+    CanGetTfrFiles = method2 != null && method2.ReturnType == typeof (ICollection<string>);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
@@ -690,15 +662,13 @@ internal partial class Module1
     [MarshalAs(UnmanagedType.U1)] bool recursive,
     [MarshalAs(UnmanagedType.U1)] bool update)
   {
-    TFPDMFileReader tfpdmFileReader;
-    string str;
     string fullFilePath = workingCopy.FullFilePath;
-    str = recursive ? "Synchronizing PDM file \"{0}\" and its descendants..." : "Synchronizing PDM file \"{0}\"...";
-    if (Module1.TFLog_IsSeverityEnabled(TFLogSeverity.Trace))
-      Module1.TFLog_ForceWrite(TFLogSeverity.Trace, string.Format(str, (object) fullFilePath));
+    string format = recursive ? "Synchronizing PDM file \"{0}\" and its descendants..." : "Synchronizing PDM file \"{0}\"...";
+    if (TFLog_IsSeverityEnabled(TFLogSeverity.Trace))
+      TFLog_ForceWrite(TFLogSeverity.Trace, string.Format(format, fullFilePath));
     // The flag is raised only while the copy runs and is lowered in the finally block, so a
     // throwing copy never leaves it set. Readers of other types are left untouched.
-    tfpdmFileReader = (object) workingCopy.Reader as TFPDMFileReader;
+    TFPDMFileReader tfpdmFileReader = workingCopy.Reader as TFPDMFileReader;
     if (tfpdmFileReader != null)
       tfpdmFileReader.LoadLibraryW = true;
     bool flag;
@@ -706,9 +676,9 @@ internal partial class Module1
     {
       // CanCopyIfNeed must be set by InitializeCapabilityFlags before this runs. If it is false,
       // the plain Copy path is used and reports true, because Copy returns no result.
-      if (Module1.CanCopyIfNeed)
+      if (CanCopyIfNeed)
       {
-        flag = Module1.CopyWorkingCopyIfNeeded(workingCopy, recursive, update);
+        flag = CopyWorkingCopyIfNeeded(workingCopy, recursive, update);
       }
       else
       {
@@ -730,9 +700,8 @@ internal partial class Module1
 
   internal static unsafe void AddWorkingCopyPathToMix(TFPDMWorkingCopy* a)
   {
-    TFPDMWorkMix* workMix = Module1.CreateWorkMix();
-    SharedPathName* pathName1 = Module1.GetWorkingCopyFileName(a);
-    Module1.SetWorkMixSharedPath(workMix, pathName1);
+    TFPDMWorkMix* workMix = CreateWorkMix();
+    SetWorkMixSharedPath(workMix, GetWorkingCopyFileName(a));
   }
 
   internal static unsafe void ReleaseNativeBuffer(FileRepresentationPointer* a)
@@ -788,12 +757,12 @@ internal partial class Module1
 
   internal static unsafe void DestroyHiStorage(NativeHiBuffer* a)
   {
-    Module1.ReleaseHiStorage(a);
+    ReleaseHiStorage(a);
   }
 
   internal static unsafe void DestroyHoStorage(NativeHoBuffer* a)
   {
-    Module1.ReleaseHoStorage(a);
+    ReleaseHoStorage(a);
   }
 
   internal static unsafe ulong HiMaxSize(NativeHiBuffer* a)
@@ -813,7 +782,7 @@ internal partial class Module1
 
   internal static unsafe void AssignSharedPathName(SharedPathName* _Obj, SharedPathName* a)
   {
-    Module1.AssignSharedPath(_Obj, a);
+    AssignSharedPath(_Obj, a);
   }
 
   internal static unsafe void MoveFileRepresentationPointer(FileRepresentationPointerTarget* _Obj, FileRepresentationPointer* a)
@@ -849,7 +818,7 @@ internal partial class Module1
 
   internal static unsafe Matrix4dSlot* AssignMatrix4d(Matrix4dSlot* a, TFM.SSE.Matrix4d* _Right)
   {
-    Module1.SetTransformMatrix((NativeXkBase*) a, _Right);
+    SetTransformMatrix((NativeXkBase*) a, _Right);
     return a;
   }
 
@@ -887,7 +856,7 @@ internal partial class Module1
 
   internal static unsafe void DestroyDocumentPointerList(DocumentPointerList* a)
   {
-    Module1.ReleaseDocumentPointerList(a);
+    ReleaseDocumentPointerList(a);
   }
 
   [SecuritySafeCritical]
