@@ -670,7 +670,7 @@ internal partial class Module1
     // throwing copy never leaves it set. Readers of other types are left untouched.
     TFPDMFileReader tfpdmFileReader = workingCopy.Reader as TFPDMFileReader;
     if (tfpdmFileReader != null)
-      tfpdmFileReader.LoadLibraryW = true;
+      tfpdmFileReader.LoadLibrary = true;
     bool flag;
     try
     {
@@ -689,7 +689,7 @@ internal partial class Module1
     finally
     {
       if (tfpdmFileReader != null)
-        tfpdmFileReader.LoadLibraryW = false;
+        tfpdmFileReader.LoadLibrary = false;
     }
     return flag;
   }

@@ -122,7 +122,7 @@ internal partial class TFPDMFileReader : IFileReader, IFileLinkCollection, IFile
         return CreateFileReader(path.Path, path is FileReading.AbsolutePathEx absolutePathEx && absolutePathEx.CheckLinkedFileExistence);
     }
 
-    public bool LoadLibraryW
+    public bool LoadLibrary
     {
         [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         set

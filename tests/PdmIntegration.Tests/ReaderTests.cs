@@ -61,7 +61,7 @@ public class ReaderTests
         Assert.Equal(2, ((IFileLinkCollection)Read(path, false)).Collection.Count);
         Assert.Equal(new[] { Path.Combine(folder, "parts", "shaft.grb") }, ((IFileLinkCollection)Read(path, true)).Collection.Select(link => link.Path));
         var copying = (TFPDMFileReader)Read(path, true);
-        copying.LoadLibraryW = true;
+        copying.LoadLibrary = true;
         Assert.Equal(2, ((IFileLinkCollection)copying).Collection.Count);
     }
 
