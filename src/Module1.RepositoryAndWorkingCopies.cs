@@ -164,7 +164,7 @@ internal partial class Module1
     folder.Copy(recursive, update);
   }
 
-  internal static unsafe void CopyFolderCallback(TFPDMRepositoryFolder* a, [MarshalAs(UnmanagedType.U1)] bool recursive, [MarshalAs(UnmanagedType.U1)] bool update, KeyArgs* callback)
+  internal static unsafe void CopyFolderCallback(TFPDMRepositoryFolder* a, [MarshalAs(UnmanagedType.U1)] bool recursive, [MarshalAs(UnmanagedType.U1)] bool update, AsyncCallbackHandlerProxy* callback)
   {
   }
 
@@ -694,7 +694,7 @@ internal partial class Module1
     return flag;
   }
 
-  internal static unsafe void CopyWorkingCopyCallback(TFPDMWorkingCopy* a, [MarshalAs(UnmanagedType.U1)] bool recursive, [MarshalAs(UnmanagedType.U1)] bool update, KeyArgs* callback)
+  internal static unsafe void CopyWorkingCopyCallback(TFPDMWorkingCopy* a, [MarshalAs(UnmanagedType.U1)] bool recursive, [MarshalAs(UnmanagedType.U1)] bool update, AsyncCallbackHandlerProxy* callback)
   {
   }
 
@@ -818,7 +818,7 @@ internal partial class Module1
 
   internal static unsafe Matrix4dSlot* AssignMatrix4d(Matrix4dSlot* a, TFM.SSE.Matrix4d* _Right)
   {
-    SetTransformMatrix((NativeXkBase*) a, _Right);
+    SetTransformMatrix((TransformMatrixBase*) a, _Right);
     return a;
   }
 

@@ -59,7 +59,7 @@ internal struct JtContainer { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct KeyArgs { }
+internal struct AsyncCallbackHandlerProxy { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -143,7 +143,7 @@ internal struct DocumentPointerList { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NativeXkBase { }
+internal struct TransformMatrixBase { }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]

@@ -1,6 +1,6 @@
 internal sealed partial class TFAsyncCallbackHandler : System.IDisposable
 {
-    internal unsafe KeyArgs* m_pHandler;
+    internal unsafe AsyncCallbackHandlerProxy* m_pHandler;
 
     private void DisposeFromFinalizer()
     {

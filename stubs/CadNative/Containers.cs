@@ -244,7 +244,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Stores a copy of the matrix, replacing the one the slot held.</summary>
-    internal static void SetTransformMatrix(NativeXkBase* target, TFM.SSE.Matrix4d* matrix)
+    internal static void SetTransformMatrix(TransformMatrixBase* target, TFM.SSE.Matrix4d* matrix)
     {
         FreeOwnedBlock(target);
         TFM.SSE.Matrix4d* copy = (TFM.SSE.Matrix4d*)New((ulong)sizeof(TFM.SSE.Matrix4d));

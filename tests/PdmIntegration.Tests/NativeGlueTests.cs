@@ -183,7 +183,7 @@ public unsafe class NativeGlueTests
         Assert.Equal(1L, command->m_extraReferences);
 
         TFPDMProxy* handlerProxy = NewProxy(2);
-        var callback = new TFAsyncCallbackHandler { m_pHandler = (KeyArgs*)handlerProxy };
+        var callback = new TFAsyncCallbackHandler { m_pHandler = (AsyncCallbackHandlerProxy*)handlerProxy };
         callback.Dispose();
         callback.Dispose();
         Assert.True(callback.m_pHandler == null);
